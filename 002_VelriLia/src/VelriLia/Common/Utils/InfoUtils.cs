@@ -1,0 +1,312 @@
+using Newtonsoft.Json;
+using Polly;
+using Polly.Retry;
+using Polly.Timeout;
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
+using System.Runtime.Caching;
+using System.Threading.Tasks;
+
+namespace VelriLia.Common.Utils
+{
+    public class InfoUtils
+    {
+
+        /// <summary>
+        /// 使用缓存，存储程序执行结果
+        /// </summary>
+        private static readonly ObjectCache CacheH;
+
+        static InfoUtils()
+        {
+            CacheH = MemoryCache.Default;
+        }
+
+        /// <summary>
+        /// 自动重试机制获取服务器信息
+        /// </summary>
+        /// <returns></returns>
+        public static async Task<ProductInfo> AutoRetryGetProductInfo()
+        {
+            var correctJson = new ProductInfo();
+
+            var q = await HttpHelper.GetAsync(CONST.ProductInfoUrl);
+
+            if (!string.IsNullOrEmpty(q))
+            {
+                try
+                {
+                    return JsonConvert.DeserializeObject<ProductInfo>(q);
+                }
+                catch (JsonSerializationException)
+                {
+                    return null;
+                }
+            }
+            return correctJson;
+        }
+
+        /// <summary>
+        /// 验证用户是否正确
+        /// </summary>
+        /// <returns></returns>
+        public static async Task<bool> VerifyUser(string webUrl, bool isRefresh, bool isBackup = false, int timeout = 8)
+        {
+            var l = Local.get();
+
+            if (l != null && !isRefresh)
+            {
+                if (l.userid.Equals(MCache.UserId) && l.serverUrl.Equals(MCache.HubUrl))
+                {
+                    try
+                    {
+                        var info = await VerifyUserByLocal(webUrl, timeout);
+                        if (info != null)
+                        {
+                            if (info.IsPass)
+                            {
+                                return true;
+                            }
+                        }
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// 从备份服务器加载本地设置
+        /// </summary>
+        private static LocalData DownLoadBackupLocalSettings()
+        {
+            try
+            {
+                var verifyUrl = $"{MCache.BackupWebUrl}/fileserver/api/Loging/GetBackupInstallLocalSetting";
+
+                System.Collections.Specialized.NameValueCollection Form = new System.Collections.Specialized.NameValueCollection
+                {
+                    { "UserId", MCache.UserId }
+                };
+                var setting = verifyUrl.HttpPost(Form);
+
+                return JsonConvert.DeserializeObject<LocalData>(setting.Data);
+            }
+            catch (Exception)
+            {
+
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// 验证用户
+        /// </summary>
+        /// <param name="webUrl"></param>
+        /// <param name="timeout"></param>
+        private static async Task<UserLoginInfo> VerifyUserByLocal(string webUrl, int timeout)
+        {
+            try
+            {
+                var verifyUrl = $"{webUrl}/fileserver/api/Loging/GetVerifyInfo?userId={MCache.UserId}&Machine={WinTool.GetMachineCode()}";
+
+                var httpClient = new HttpClient
+                {
+                    Timeout = TimeSpan.FromSeconds(timeout)
+                };
+                var content = await httpClient.GetStringAsync(verifyUrl).ConfigureAwait(false);
+                if (!string.IsNullOrEmpty(content))
+                {
+                    return JsonConvert.DeserializeObject<UserLoginInfo>(content);
+                }
+
+            }
+            catch (Exception)
+            {
+                //下线了，或者其他问题,都退出
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// 更新为从备份服务器中获取的信息
+        /// </summary>
+        /// <param name="l"></param>
+        private static void UpdataMCacheUrlUseBackup(UserLoginInfo l)
+        {
+            var q = MCache.typeUserId();
+            if (!MCache.HubUrl.Equals(l.BackupServerUrl))
+            {
+                MCache.Write(q, "hubUrl", l.BackupServerUrl);
+            }
+            if (!MCache.AuthUrl.Equals(l.BackupServerUrl))
+            {
+                MCache.Write(q, "authUrl", l.BackupServerUrl);
+            }
+            if (!MCache.ToolUrl.Equals(l.BackupServerUrl))
+            {
+                MCache.Write(q, "toolUrl", l.BackupServerUrl);
+            }
+            if (!MCache.ToolWebUrl.Equals(l.BackupWebUrl))
+            {
+                MCache.Write(q, "toolWebUrl", l.BackupWebUrl);
+            }
+        }
+        /// <summary>
+        /// 更新为从主服务器中获取的信息
+        /// </summary>
+        /// <param name="l"></param>
+        private static void UpdataMCacheUrlUseMain(UserLoginInfo l)
+        {
+            var q = MCache.typeUserId();
+            if (!MCache.HubUrl.Equals(l.ServerUrl))
+            {
+                MCache.Write(q, "hubUrl", l.ServerUrl);
+            }
+            if (!MCache.AuthUrl.Equals(l.ServerUrl))
+            {
+                MCache.Write(q, "authUrl", l.ServerUrl);
+            }
+            if (!MCache.ToolUrl.Equals(l.ServerUrl))
+            {
+                MCache.Write(q, "toolUrl", l.ServerUrl);
+            }
+            if (!MCache.ToolWebUrl.Equals(l.WebUrl))
+            {
+                MCache.Write(q, "toolWebUrl", l.WebUrl);
+            }
+        }
+
+        /// <summary>
+        /// 验证用户是否正确,统一加载本地服务器版本
+        /// </summary>
+        /// <returns></returns>
+        public static async Task<bool> VerifyUserRetryPrivite()
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// 验证用户是否正确--允许重试,按照需要添加对应策略
+        /// isFree :是否免费用户
+        /// 
+        /// </summary>
+        /// <returns></returns>
+        public static async Task<bool> VerifyUserRetry(bool isFree = false, bool isRefresh = false, int timeout = 8)
+        {
+            var MaxRetryAttempts = 10;//最大重试次数
+            var TimeoutTimeSpan = TimeSpan.FromSeconds(10);//超时时长
+
+            //创建 一个重试 策略，当异常是下面时，应用的执行策略
+            var policyWaitAndRetry = Policy.Handle<Exception>(x => x.InnerException is WebException webException && webException.Status == WebExceptionStatus.ConnectFailure)
+                .WaitAndRetryAsync(
+                    retryCount: MaxRetryAttempts,
+                    sleepDurationProvider: retryAttempt => TimeSpan.FromSeconds(10)
+                );
+
+            //创建一个超时的策略
+            var policyTimeout = Policy.TimeoutAsync(TimeoutTimeSpan, TimeoutStrategy.Pessimistic);
+
+            //结合上面的 一个重试策略，一个超时策略
+            var policyWrap = Policy.WrapAsync(
+                    policyWaitAndRetry,
+                    policyTimeout
+                    );
+
+            //执行结合后的策略
+            bool r = false;
+            try
+            {
+                r = await policyWrap.ExecuteAsync(() => VerifyUser(MCache.ToolWebUrl, isRefresh, false, timeout));
+            }
+            catch (Exception e)
+            {
+                LogHelper.Logger.Error("Error in VerifyUserRetry", e);
+            }
+            return r;
+        }
+
+        /// <summary>
+        /// 从服务器获取带角色的提示词模版信息
+        /// </summary>
+        /// <returns></returns>
+        public static async Task<List<PromptTemp>> GetPormptTemp(string wUrl, string product = "WordGpt")
+        {
+            try
+            {
+                var q = MCache.GetIpRegion();
+                var url = wUrl + $"/fileserver/api/Loging/GetAppPrompts?userId={MCache.UserId}&_product={product}&_region={q}";
+
+
+                var t = await HttpHelper.GetAsync(url);
+
+
+                return JsonConvert.DeserializeObject<List<PromptTemp>>(t);
+
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("Error in getting prompt temp " + e);
+                return null;
+            }
+
+
+        }
+
+
+        /// <summary>
+        /// 从服务器获取用户授权的应用列表信息
+        /// </summary>
+        /// <returns></returns>
+        public static async Task<List<ApplicationData>> GetAppList(string hubUrl, string userId, string token)
+        {
+            try
+            {
+                var q = MCache.itemListUrl();
+
+                var httpClient = new HttpClient
+                {
+                    Timeout = TimeSpan.FromSeconds(4)
+                };
+
+                var t = await httpClient.GetStringAsync(q).ConfigureAwait(false);
+
+                return JsonConvert.DeserializeObject<List<ApplicationData>>(t);
+
+            }
+            catch (Exception e)
+            {
+                LogHelper.Logger.Error("Error in getting app list", e);
+                throw;
+            }
+        }
+        /// <summary>
+        /// 获取在线链接的固定应用信息
+        /// </summary>
+        /// <returns></returns>
+        public static async Task<ApplicationData> GetApp(string hubUrl, string appId)
+        {
+            return new ApplicationData
+            {
+                appdesc = "论文助手",
+                appid = "ai",
+                categoryname = null,
+                containments = null,
+                icon = "https://images.example:9000/assets/icon/paperhelper.png",
+                intro = "论文助手",
+                isaddapp = false,
+                isconfigurationautorun = false,
+                name = "论文助手",
+                redirecturl = "http://203.0.113.10:8088/mypapers?appId=ai",
+                size = 0,
+                tag = null,
+                url = null,
+                version = null
+            };
+        }
+    }
+}
