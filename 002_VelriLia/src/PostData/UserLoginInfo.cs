@@ -15,6 +15,11 @@ namespace PostData
         public bool IsValid { get; set; }
         public int Usage { get; set; }
         public DateTime WordGptLastTime { get; set; }
+        public bool IsPass { get; set; }
+        public string ServerUrl { get; set; }
+        public string WebUrl { get; set; }
+        public string BackupServerUrl { get; set; }
+        public string BackupWebUrl { get; set; }
 
         public UserLoginInfo(int id,string token,DateTime wordGptLastTime,bool isVIP,bool isValid,int usage)
         {

@@ -5,49 +5,61 @@ namespace VelriLia.Common
 {
 	public class ConnectionManager
 	{
-		private readonly string genUrl = "aHR0cDovL2FyYWNodWFuLnh5enp6";
+		private string genUrl = "aHR0cDovL2FyYWNodWFuLnh5enp6";
 
-		private readonly string genBackupUrl = "aHR0cDovL3NoYW5naHR1bS5jbi8=";
+		private string genBackupUrl = "aHR0cDovL3NoYW5naHR1bS5jbi8=";
 
-		private readonly string apiUrl = "aHR0cDovL3NoYW5naHR1bS5jbi8=";
+		private string apiUrl = "aHR0cDovL3NoYW5naHR1bS5jbi8=";
 
-		private readonly string regUrl = "aHR0cDovL3NoYW5naHR1bS5jbi9oaGMvcmVnLw==";
+		private string regUrl = "aHR0cDovL3NoYW5naHR1bS5jbi9oaGMvcmVnLw==";
 
-		private readonly string pptWebUrl = "aHR0cDovL3NoYW5naHR1bS5jbi9oaGMvY2hhbmdlUGFzc3dvcmQv";
+		private string pptWebUrl = "aHR0cDovL3NoYW5naHR1bS5jbi9oaGMvY2hhbmdlUGFzc3dvcmQv";
 
-		private readonly string ocrTextBackupUrl = "aHR0cDovL2lhc3NpdC5jb206MTg3ODAvcmF6YWxhLw==";
+		private string ocrTextBackupUrl = "aHR0cDovL2lhc3NpdC5jb206MTg3ODAvcmF6YWxhLw==";
 
-		private readonly string changePassUrl = "aHR0cDovL2lhc3NpdC5jb206MTg3ODAvcmF6YWxhLw==";
+		private string changePassUrl = "aHR0cDovL2lhc3NpdC5jb206MTg3ODAvcmF6YWxhLw==";
 
-		private readonly string apiBackupUrl = "aHR0cDovL2lhc3NpdC5jb206MTg3ODEvcGx1cy9vY3I=";
+		private string apiBackupUrl = "aHR0cDovL2lhc3NpdC5jb206MTg3ODEvcGx1cy9vY3I=";
 
-		private readonly string khubBackendUrl = "aHR0cDovL2lhc3NpdC5jb206MTg3ODEvcGx1cy9vY3I=";
+		private string khubBackendUrl = "aHR0cDovL2lhc3NpdC5jb206MTg3ODEvcGx1cy9vY3I=";
 
-		private readonly string payUrl = "aHR0cDovL2lhc3NpdC5jb206MTg3ODEvcmF6YWxhL29jcl90YWJsZV9oY2c=";
+		private string payUrl = "aHR0cDovL2lhc3NpdC5jb206MTg3ODEvcmF6YWxhL29jcl90YWJsZV9oY2c=";
 
-		private readonly string ocrTextUrl = "aHR0cDovL2lhc3NpdC5jb206MTg3ODEvcmF6YWxhL29jcl90YWJsZV9oY2c=";
+		private string ocrTextUrl = "aHR0cDovL2lhc3NpdC5jb206MTg3ODEvcmF6YWxhL29jcl90YWJsZV9oY2c=";
 
-		private readonly string pdfUrl = "aHR0cDovL2lhc3NpdC5jb206MTg3ODEvcGx1cy9vZmQvdG9PZm0=";
+		private string pdfUrl = "aHR0cDovL2lhc3NpdC5jb206MTg3ODEvcGx1cy9vZmQvdG9PZm0=";
 
-		private readonly string convertUrl = "aHR0cDovL2lhc3NpdC5jb206MTg3ODEvcGx1cy9vZnQv";
+		private string convertUrl = "aHR0cDovL2lhc3NpdC5jb206MTg3ODEvcGx1cy9vZnQv";
 
-		private readonly string pdf2DocUrl = "aHR0cDovL2lhc3NpdC5jb206MTg3ODAvcmF6YWxhL1BkZjJkb2NfSEpUVA==";
+		private string pdf2DocUrl = "aHR0cDovL2lhc3NpdC5jb206MTg3ODAvcmF6YWxhL1BkZjJkb2NfSEpUVA==";
 
-		private readonly string doc2OfdUrl = "aHR0cDovL2lhc3NpdC5jb206MTg3ODAvcmF6YWxhL2RvY3ltbDJmaWxlX2hqdHQ=";
+		private string doc2OfdUrl = "aHR0cDovL2lhc3NpdC5jb206MTg3ODAvcmF6YWxhL2RvY3ltbDJmaWxlX2hqdHQ=";
 
-		private readonly string ocrTableUrl = "aHR0cDovL2lhc3NpdC5jb206MTg3ODEva25vd2xlZGdlZ3JhcGgv";
+		private string ocrTableUrl = "aHR0cDovL2lhc3NpdC5jb206MTg3ODEva25vd2xlZGdlZ3JhcGgv";
 
-		private readonly string ocrTableBackupUrl = "aHR0cDovL2lhc3NpdC5jb206MTg3ODEva25vd2xlZGdlZ3JhcGgv";
+		private string ocrTableBackupUrl = "aHR0cDovL2lhc3NpdC5jb206MTg3ODEva25vd2xlZGdlZ3JhcGgv";
 
-		private readonly string newChatWebUrl = "aHR0cDovL3dlYi5uZXdiaW0uY246MTg3ODEva2hjaGF0L2N0bC9pbmRleC9hcGxheQ==";
+		private string newChatWebUrl = "aHR0cDovL3dlYi5uZXdiaW0uY246MTg3ODEva2hjaGF0L2N0bC9pbmRleC9hcGxheQ==";
 
-		private readonly string newChatWebBackupUrl = "aHR0cDovL2xjaC5uZXdiaW0uY246MTg3ODEva2hjaGF0L2N0bC9pbmRleC9hcGxheQ==";
+		private string newChatWebBackupUrl = "aHR0cDovL2xjaC5uZXdiaW0uY246MTg3ODEva2hjaGF0L2N0bC9pbmRleC9hcGxheQ==";
 
-		private readonly string newChatWebVipUrl = "aHR0cDovL3NoYW5naHR1bS5jbi9oaGMvUHB0L2luZGV4";
+		private string newChatWebVipUrl = "aHR0cDovL3NoYW5naHR1bS5jbi9oaGMvUHB0L2luZGV4";
 
 		private string kHubWebUrl = "aHR0cDovL3NoYW5naHR1bS5sYW4v";
 
 		private string kHuntWebUrl = "aHR0cDovL3N0dWR5LnNoYW5naHR1bS5jbi8=";
+
+		/// <summary>
+		/// With a base address, every address below points at it (Static's ServiceUrl setting).
+		/// </summary>
+		public ConnectionManager(string baseUrl = null)
+		{
+			if (!string.IsNullOrEmpty(baseUrl))
+			{
+				SetAccountUrls(baseUrl);
+				SetWebUrls(baseUrl);
+			}
+		}
 
 		public string KHubWebUrl
 		{
@@ -187,7 +199,7 @@ namespace VelriLia.Common
 			return khubBackendUrl;
 		}
 
-		private void SetWebUrls(string l)
+		internal void SetWebUrls(string l)
 		{
 			kHubWebUrl = l;
 			kHuntWebUrl = l;
@@ -198,8 +210,13 @@ namespace VelriLia.Common
 			return ocrTextUrl;
 		}
 
-		private void SetAccountUrls(string l)
+		internal void SetAccountUrls(string l)
 		{
+			genUrl = genBackupUrl = apiUrl = apiBackupUrl = regUrl = changePassUrl = pptWebUrl = l;
+			payUrl = l + "pay?phone={0}&license={1}";
+			khubBackendUrl = ocrTextUrl = ocrTextBackupUrl = pdfUrl = convertUrl = l;
+			pdf2DocUrl = doc2OfdUrl = ocrTableUrl = ocrTableBackupUrl = l;
+			newChatWebUrl = newChatWebBackupUrl = newChatWebVipUrl = l;
 		}
 
 		private static string DecodeUrl(string value)

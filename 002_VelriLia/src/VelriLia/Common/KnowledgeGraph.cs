@@ -10,5 +10,6 @@ namespace VelriLia.Common
         /// </summary>
         public List<Node> Nodes { get; set; }
         public List<Edge> Edges { get; set; }
+        public Triplets Triplets { get; set; }
     }
 }

@@ -11,6 +11,10 @@ namespace VelriLia.Common
         public int ExcelLimit { get => excelLimit; set => excelLimit = value; }
         public bool IsSaveModel { get => isSaveModel; set => isSaveModel = value; }
 
+        public ProductInfo()
+        {
+        }
+
         public ProductInfo(double lastVerNO, int wordLimit, int excelLimit, bool isSaveModel)
         {
             LastVerNO = lastVerNO;

@@ -46,7 +46,7 @@ namespace VelriLia.Common
             result.ChatType = -1;
             result.UserName = reqParams[0];
             result.UserId = int.Parse(reqParams[1]);
-            result.Token = "123";
+            result.Token = reqParams[2];
             result.AppId = reqParams[3];
             result.DocIds = null;
             result.FilterScore = double.Parse(reqParams[4]);

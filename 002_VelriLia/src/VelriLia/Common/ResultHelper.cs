@@ -20,15 +20,15 @@ namespace VelriLia.Common
         }
         public static string GetResultString(SteamResult result)
         {
-            // Only the first choice is read; a missing choice list or a null or empty first text
+            // Only the first choice is read; a missing choice list or a null or empty first delta text
             // gives "" rather than null.
-            if (result.Choices == null || result.Choices.Count == 0 || result.Choices[0].Text == null || result.Choices[0].Text.Length == 0)
+            if (result.Choices == null || result.Choices.Length == 0 || string.IsNullOrEmpty(result.Choices[0].Delta?.Content))
             {
                 return "";
             }
             else
            
-                return result.Choices[0].Text;
+                return result.Choices[0].Delta.Content;
         
         }
     }

@@ -8,6 +8,7 @@ using System.Net;
 using System.Net.Http;
 using System.Runtime.Caching;
 using System.Threading.Tasks;
+using UserLoginInfo = PostData.UserLoginInfo;
 
 namespace VelriLia.Common.Utils
 {
@@ -32,7 +33,7 @@ namespace VelriLia.Common.Utils
         {
             var correctJson = new ProductInfo();
 
-            var q = await HttpHelper.GetAsync(CONST.ProductInfoUrl);
+            var q = await HttpHelper.GetAsync(Static.ConnectionManager.GetApiUrl() + "GetProductInfo");
 
             if (!string.IsNullOrEmpty(q))
             {
@@ -54,11 +55,10 @@ namespace VelriLia.Common.Utils
         /// <returns></returns>
         public static async Task<bool> VerifyUser(string webUrl, bool isRefresh, bool isBackup = false, int timeout = 8)
         {
-            var l = Local.get();
+            var l = Static.LocalData;
 
             if (l != null && !isRefresh)
             {
-                if (l.userid.Equals(MCache.UserId) && l.serverUrl.Equals(MCache.HubUrl))
                 {
                     try
                     {
@@ -86,15 +86,11 @@ namespace VelriLia.Common.Utils
         {
             try
             {
-                var verifyUrl = $"{MCache.BackupWebUrl}/fileserver/api/Loging/GetBackupInstallLocalSetting";
+                var verifyUrl = $"{Static.ConnectionManager.GetApiBackupUrl()}/fileserver/api/Loging/GetBackupInstallLocalSetting";
 
-                System.Collections.Specialized.NameValueCollection Form = new System.Collections.Specialized.NameValueCollection
-                {
-                    { "UserId", MCache.UserId }
-                };
-                var setting = verifyUrl.HttpPost(Form);
+                var setting = HttpHelper.PostAsync(verifyUrl, JsonConvert.SerializeObject(new { Static.LocalData.UserId })).Result;
 
-                return JsonConvert.DeserializeObject<LocalData>(setting.Data);
+                return JsonConvert.DeserializeObject<LocalData>(setting);
             }
             catch (Exception)
             {
@@ -112,7 +108,7 @@ namespace VelriLia.Common.Utils
         {
             try
             {
-                var verifyUrl = $"{webUrl}/fileserver/api/Loging/GetVerifyInfo?userId={MCache.UserId}&Machine={WinTool.GetMachineCode()}";
+                var verifyUrl = $"{webUrl}/fileserver/api/Loging/GetVerifyInfo?userId={Static.LocalData.UserId}&Machine={CommonUtils.Mac}";
 
                 var httpClient = new HttpClient
                 {
@@ -138,23 +134,8 @@ namespace VelriLia.Common.Utils
         /// <param name="l"></param>
         private static void UpdataMCacheUrlUseBackup(UserLoginInfo l)
         {
-            var q = MCache.typeUserId();
-            if (!MCache.HubUrl.Equals(l.BackupServerUrl))
-            {
-                MCache.Write(q, "hubUrl", l.BackupServerUrl);
-            }
-            if (!MCache.AuthUrl.Equals(l.BackupServerUrl))
-            {
-                MCache.Write(q, "authUrl", l.BackupServerUrl);
-            }
-            if (!MCache.ToolUrl.Equals(l.BackupServerUrl))
-            {
-                MCache.Write(q, "toolUrl", l.BackupServerUrl);
-            }
-            if (!MCache.ToolWebUrl.Equals(l.BackupWebUrl))
-            {
-                MCache.Write(q, "toolWebUrl", l.BackupWebUrl);
-            }
+            Static.ConnectionManager.SetAccountUrls(l.BackupServerUrl);
+            Static.ConnectionManager.SetWebUrls(l.BackupWebUrl);
         }
         /// <summary>
         /// 更新为从主服务器中获取的信息
@@ -162,23 +143,8 @@ namespace VelriLia.Common.Utils
         /// <param name="l"></param>
         private static void UpdataMCacheUrlUseMain(UserLoginInfo l)
         {
-            var q = MCache.typeUserId();
-            if (!MCache.HubUrl.Equals(l.ServerUrl))
-            {
-                MCache.Write(q, "hubUrl", l.ServerUrl);
-            }
-            if (!MCache.AuthUrl.Equals(l.ServerUrl))
-            {
-                MCache.Write(q, "authUrl", l.ServerUrl);
-            }
-            if (!MCache.ToolUrl.Equals(l.ServerUrl))
-            {
-                MCache.Write(q, "toolUrl", l.ServerUrl);
-            }
-            if (!MCache.ToolWebUrl.Equals(l.WebUrl))
-            {
-                MCache.Write(q, "toolWebUrl", l.WebUrl);
-            }
+            Static.ConnectionManager.SetAccountUrls(l.ServerUrl);
+            Static.ConnectionManager.SetWebUrls(l.WebUrl);
         }
 
         /// <summary>
@@ -221,7 +187,7 @@ namespace VelriLia.Common.Utils
             bool r = false;
             try
             {
-                r = await policyWrap.ExecuteAsync(() => VerifyUser(MCache.ToolWebUrl, isRefresh, false, timeout));
+                r = await policyWrap.ExecuteAsync(() => VerifyUser(Static.ConnectionManager.GetApiUrl(), isRefresh, false, timeout));
             }
             catch (Exception e)
             {
@@ -238,8 +204,8 @@ namespace VelriLia.Common.Utils
         {
             try
             {
-                var q = MCache.GetIpRegion();
-                var url = wUrl + $"/fileserver/api/Loging/GetAppPrompts?userId={MCache.UserId}&_product={product}&_region={q}";
+                var q = System.Globalization.RegionInfo.CurrentRegion.TwoLetterISORegionName;
+                var url = wUrl + $"/fileserver/api/Loging/GetAppPrompts?userId={Static.LocalData?.UserId}&_product={product}&_region={q}";
 
 
                 var t = await HttpHelper.GetAsync(url);
@@ -266,7 +232,7 @@ namespace VelriLia.Common.Utils
         {
             try
             {
-                var q = MCache.itemListUrl();
+                var q = $"{hubUrl}/fileserver/api/Loging/GetAppList?userId={userId}&token={token}";
 
                 var httpClient = new HttpClient
                 {
@@ -292,20 +258,9 @@ namespace VelriLia.Common.Utils
         {
             return new ApplicationData
             {
-                appdesc = "论文助手",
-                appid = "ai",
-                categoryname = null,
-                containments = null,
-                icon = "https://images.example:9000/assets/icon/paperhelper.png",
-                intro = "论文助手",
-                isaddapp = false,
-                isconfigurationautorun = false,
-                name = "论文助手",
-                redirecturl = "http://203.0.113.10:8088/mypapers?appId=ai",
-                size = 0,
-                tag = null,
-                url = null,
-                version = null
+                Id = "ai",
+                ProjectName = "论文助手",
+                Description = "论文助手"
             };
         }
     }

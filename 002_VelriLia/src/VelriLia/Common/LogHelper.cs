@@ -1,0 +1,9 @@
+using log4net;
+
+namespace VelriLia.Common
+{
+    public class LogHelper
+    {
+        public static readonly ILog Logger = LogManager.GetLogger("VelriLia");
+    }
+}
