@@ -4,6 +4,7 @@ using VelriLia.Common.Utils;
 using Newtonsoft.Json;
 using OfficeAI;
 using OfficeAI.Chat;
+using ChatResult = OfficeAI.Chat.ChatResult;
 using Sunny.UI;
 using System;
 using System.Collections.Generic;
@@ -327,7 +328,7 @@ namespace VelriLia.Office
                 text += "\n4、解析完成\n";
                 try
                 {
-                    if ((string)Convert.ToString(obj.message) != null)
+                    if (!string.IsNullOrEmpty((string)Convert.ToString(obj.message)))
                     {
                         throw new Exception(obj.message);
                     }
@@ -468,7 +469,7 @@ namespace VelriLia.Office
                     {
                         await api.Chat.StreamChatAsync(req, delegate (ChatResult res)
                         {
-                            Helper.getResultString(res, ref responseContent);
+                            Helper.ExtractChatContent(res, ref responseContent);
                         });
                         if (!string.IsNullOrEmpty(responseContent))
                         {
