@@ -12,9 +12,12 @@ namespace VelriLia.Office
     {
         private readonly WebView2 webView = new WebView2 { Dock = System.Windows.Forms.DockStyle.Fill };
 
+        private readonly string url;
+
         public DlgBrowser2(string title, string url)
         {
             Text = title;
+            this.url = url;
             Load += async (s, e) =>
             {
                 try

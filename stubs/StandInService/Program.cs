@@ -100,6 +100,11 @@ namespace StandInService
             {
                 Write(response, Tokens.TryGetValue(query["id"] ?? "", out var token) && token == query["token"] ? "1" : "0");
             }
+            else if (path.EndsWith("/pay"))
+            {
+                // the billing service: nothing is ever paid here
+                Write(response, $"<html><body><p>{WebUtility.HtmlEncode(query["phone"])}</p><p>{WebUtility.HtmlEncode(query["license"])}</p><p>未支付</p></body></html>", "text/html; charset=utf-8");
+            }
             else if (path.EndsWith("/chat/completions"))
             {
                 Chat(request, response);
@@ -150,10 +155,10 @@ namespace StandInService
             return JArray.Parse(File.ReadAllText(Path.Combine(DataDir, name)));
         }
 
-        private static void Write(HttpListenerResponse response, string text)
+        private static void Write(HttpListenerResponse response, string text, string type = "application/json; charset=utf-8")
         {
             var bytes = Encoding.UTF8.GetBytes(text);
-            response.ContentType = "application/json; charset=utf-8";
+            response.ContentType = type;
             response.ContentLength64 = bytes.Length;
             response.OutputStream.Write(bytes, 0, bytes.Length);
             response.Close();

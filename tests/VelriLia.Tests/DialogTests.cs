@@ -12,7 +12,7 @@ namespace VelriLia.Tests
         private static DlgUnifiedLogin Open(bool account)
         {
             StandIn.Reset();
-            Ui.Boxes.Clear();
+            Ui.Watch();
             var dlg = new DlgUnifiedLogin(account);
             dlg.Show();
             Ui.Pump(() => dlg.Visible, 2000);
@@ -107,7 +107,7 @@ namespace VelriLia.Tests
                 Ui.Pump(() => Ui.Boxes.Count > 0);
                 Assert.Equal(new[] { "警告" }, Ui.Boxes);
                 Assert.Equal(sent, StandInService.Program.ChatRequests);
-                Ui.Boxes.Clear();
+                Ui.Watch();
                 Ui.Field<UITextBox>(dlg, "txtModelID").Text = "stand-in-model";
                 Ui.Field<UIButton>(dlg, "btnTest").PerformClick();
                 Ui.Pump(() => Ui.Boxes.Count > 0);

@@ -21,24 +21,28 @@ namespace VelriLia.Tests
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);
         }
 
+        /// <summary>Forgets the boxes seen so far and closes each modal box that opens from now on on this thread.</summary>
+        public static void Watch()
+        {
+            Boxes.Clear();
+            closer?.Dispose();
+            closer = new Timer { Interval = 100 };
+            closer.Tick += (s, e) =>
+            {
+                foreach (Form f in System.Linq.Enumerable.ToList(System.Linq.Enumerable.Cast<Form>(Application.OpenForms)))
+                {
+                    if (f.Modal)
+                    {
+                        Boxes.Add(f.Text);
+                        f.Close();
+                    }
+                }
+            };
+            closer.Start();
+        }
+
         public static void Pump(Func<bool> done, int milliseconds = 15000)
         {
-            if (closer == null)
-            {
-                closer = new Timer { Interval = 100 };
-                closer.Tick += (s, e) =>
-                {
-                    foreach (Form f in System.Linq.Enumerable.ToList(System.Linq.Enumerable.Cast<Form>(Application.OpenForms)))
-                    {
-                        if (f.Modal)
-                        {
-                            Boxes.Add(f.Text);
-                            f.Close();
-                        }
-                    }
-                };
-                closer.Start();
-            }
             var watch = Stopwatch.StartNew();
             while (!done() && watch.ElapsedMilliseconds < milliseconds)
             {

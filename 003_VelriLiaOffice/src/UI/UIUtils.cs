@@ -1,13 +1,8 @@
 using Microsoft.Win32;
-using VelriLia.Common.Helpers;
-using VelriLia.Common.Static;
+using static VelriLia.Common.Static;
 using VelriLia.Common.Utils;
-using VelriLia.Office.Dao;
-using VelriLia.Office.Service;
 using VelriLia.Office.Utils;
-using OfficeAI.MessageUI;
 using Sunny.UI;
-using Sunny.UI.Win32;
 using System;
 using System.Net.NetworkInformation;
 using System.Security.Cryptography;

@@ -21,6 +21,11 @@ namespace VelriLia.Common
 
         public static string ConfigFilePath = Path.Combine(DataPath, "config.json");
 
+        /// <summary>
+        /// What the pay page is given to activate: this machine's code.
+        /// </summary>
+        public static string License => Utils.CommonUtils.Mac;
+
         private static ConnectionManager _connectionManager;
 
         private static LocalData _localData;
@@ -48,6 +53,24 @@ namespace VelriLia.Common
         {
             get => _localData ?? (_localData = ReadLogin(LoginFilePath) ?? ReadLogin(LoginFilePath1));
             set => _localData = value;
+        }
+
+        /// <summary>
+        /// The add-in's folder, which holds Res/ (also when the assembly runs from a shadow copy).
+        /// </summary>
+        public static string GetRootPath()
+        {
+            return Path.GetDirectoryName(new Uri(typeof(Static).Assembly.CodeBase).LocalPath);
+        }
+
+        public static string GetTemplateInfoFile()
+        {
+            return Path.Combine(GetRootPath(), "Res", "TemplateInfo.json");
+        }
+
+        public static string GetTemplateInfoImagePath(string dirName)
+        {
+            return Path.Combine(GetRootPath(), "Res", dirName);
         }
 
         private static LocalData ReadLogin(string path)

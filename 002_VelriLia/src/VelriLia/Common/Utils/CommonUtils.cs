@@ -38,6 +38,18 @@ namespace VelriLia.Common.Utils
             File.WriteAllText(path, json);
         }
 
+        public static void TryDeleteFile(string path)
+        {
+            try
+            {
+                File.Delete(path);
+            }
+            catch (Exception e)
+            {
+                LogError(e.Message, "TryDeleteFile " + path);
+            }
+        }
+
         public static void LogError(string msg, string title)
         {
             LogHelper.Logger.Error(title + ": " + msg);

@@ -22,6 +22,36 @@ namespace VelriLia.Common.Utils
             }
         }
 
+        private const string DefaultDesKey = "VelriLia";
+
+        /// <summary>DES of the UTF-8 text, as Base64; a null key means the add-in's own key. DESDecrypt reverses it.</summary>
+        public static string DESEncrypt(string text, string key)
+        {
+            using (var des = Des(key))
+            using (var encryptor = des.CreateEncryptor())
+            {
+                var bytes = Encoding.UTF8.GetBytes(text);
+                return Convert.ToBase64String(encryptor.TransformFinalBlock(bytes, 0, bytes.Length));
+            }
+        }
+
+        public static string DESDecrypt(string data, string key)
+        {
+            using (var des = Des(key))
+            using (var decryptor = des.CreateDecryptor())
+            {
+                var bytes = Convert.FromBase64String(data);
+                return Encoding.UTF8.GetString(decryptor.TransformFinalBlock(bytes, 0, bytes.Length));
+            }
+        }
+
+        private static DES Des(string key)
+        {
+            var des = DES.Create();
+            des.Key = des.IV = Encoding.ASCII.GetBytes((key ?? DefaultDesKey).PadRight(8).Substring(0, 8));
+            return des;
+        }
+
         /// <summary>The UTF-8 text, gzip-compressed, as Base64.</summary>
         public static string ZipString(string text)
         {
