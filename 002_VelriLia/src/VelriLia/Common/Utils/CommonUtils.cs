@@ -42,5 +42,20 @@ namespace VelriLia.Common.Utils
         {
             LogHelper.Logger.Error(title + ": " + msg);
         }
+
+        /// <summary>
+        /// Opens the url in the default browser.
+        /// </summary>
+        public static void StartBrowser(string url)
+        {
+            try
+            {
+                System.Diagnostics.Process.Start(url);
+            }
+            catch (Exception ex)
+            {
+                LogError(ex.Message, "StartBrowser");
+            }
+        }
     }
 }
