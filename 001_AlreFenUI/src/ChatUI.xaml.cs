@@ -600,7 +600,12 @@ namespace AlreFen.UI
 
         private void SendChatBtn_Click(object sender, RoutedEventArgs e)
         {
-           
+            // The task panes send from their SendChatBtn.Click handlers. A direct call (e is null)
+            // raises the button's Click for them; a real click already reached them.
+            if (e == null)
+            {
+                SendChatBtn.RaiseEvent(new RoutedEventArgs(Button.ClickEvent, SendChatBtn));
+            }
         }
 
 

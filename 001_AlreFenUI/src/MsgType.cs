@@ -1,0 +1,12 @@
+namespace AlreFen
+{
+    public enum MsgType
+    {
+        AssisText,
+        AssisTextAndImages,
+        AssisWebView,
+        SysError,
+        SysInfo,
+        Thinking
+    }
+}

@@ -1,0 +1,9 @@
+namespace AlreFen
+{
+    public enum RoleType
+    {
+        User,
+        Assistant,
+        System
+    }
+}
