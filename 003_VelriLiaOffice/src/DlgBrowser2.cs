@@ -1,4 +1,3 @@
-using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.WinForms;
 using Sunny.UI;
 using System;
@@ -22,7 +21,7 @@ namespace VelriLia.Office
             {
                 try
                 {
-                    var env = await CoreWebView2Environment.CreateAsync();
+                    var env = await AlreFen.UI.WebView2EnvironmentManager.GetEnvironmentAsync();
                     Controls.Add(webView);
                     await webView.EnsureCoreWebView2Async(env);
                     webView.Source = new Uri(url);
