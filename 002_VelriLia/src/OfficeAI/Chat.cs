@@ -24,7 +24,7 @@ namespace OfficeAI.Chat
         public async Task StreamChatAsync(ChatRequest request, Action<ChatResult> resultHandler)
         {
             request.Stream = true;
-            using (var client = new HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan })
+            using (var client = api.HttpClientFactory?.CreateClient() ?? new HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan })
             using (var message = new HttpRequestMessage(HttpMethod.Post, api.ApiUrlFormat))
             {
                 message.Headers.Authorization = new AuthenticationHeaderValue("Bearer", api.ApiKey);
@@ -109,6 +109,18 @@ namespace OfficeAI.Chat
     {
         [JsonProperty("choices")]
         public IList<ChatChoice> Choices { get; set; }
+
+        /// <summary>The reasoning text of this chunk (Helper.GetThinkingText).</summary>
+        public string ReadThink()
+        {
+            return Helper.GetThinkingText(this);
+        }
+
+        /// <summary>Appends this chunk's content to the text so far and returns it (Helper.ExtractChatContent).</summary>
+        public string Read(ref string text)
+        {
+            return Helper.ExtractChatContent(this, ref text);
+        }
     }
 
     public class ChatChoice

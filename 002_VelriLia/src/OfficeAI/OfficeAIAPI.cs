@@ -1,4 +1,6 @@
 using OfficeAI.Chat;
+using System;
+using System.Net.Http;
 
 namespace OfficeAI
 {
@@ -19,5 +21,23 @@ namespace OfficeAI
         public string ApiUrlFormat { get; set; }
 
         public ChatEndpoint Chat { get; }
+
+        /// <summary>Makes the HttpClient of each request; without one, requests never time out.</summary>
+        public MyHttpClientFactory HttpClientFactory { get; set; }
+    }
+
+    public class MyHttpClientFactory
+    {
+        private readonly TimeSpan timeout;
+
+        public MyHttpClientFactory(TimeSpan timeout)
+        {
+            this.timeout = timeout;
+        }
+
+        public HttpClient CreateClient()
+        {
+            return new HttpClient { Timeout = timeout };
+        }
     }
 }

@@ -63,6 +63,11 @@ namespace VelriLia.Common
             return Path.GetDirectoryName(new Uri(typeof(Static).Assembly.CodeBase).LocalPath);
         }
 
+        public static string GetTempPath()
+        {
+            return Path.Combine(Path.GetTempPath(), "VelriLia");
+        }
+
         public static string GetTemplateInfoFile()
         {
             return Path.Combine(GetRootPath(), "Res", "TemplateInfo.json");
