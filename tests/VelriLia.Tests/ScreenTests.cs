@@ -18,102 +18,114 @@ namespace VelriLia.Tests
         [Fact]
         public void RegistrationFieldsTurnGreenWhenValidAndRedWhenNot()
         {
-            using (var dlg = new DlgReg())
+            Ui.Run(() =>
             {
-                void Check(string field, string bad, string good)
+                using (var dlg = new DlgReg())
                 {
-                    var box = Ui.Field<UITextBox>(dlg, field);
-                    box.Text = bad;
-                    Assert.Equal(UIStyle.Red, box.Style);
-                    box.Text = good;
-                    Assert.Equal(UIStyle.Green, box.Style);
-                    Assert.Equal(UIStyles.Color(UIStyle.Green), box.RectColor);
+                    void Check(string field, string bad, string good)
+                    {
+                        var box = Ui.Field<UITextBox>(dlg, field);
+                        box.Text = bad;
+                        Assert.Equal(UIStyle.Red, box.Style);
+                        box.Text = good;
+                        Assert.Equal(UIStyle.Green, box.Style);
+                        Assert.Equal(UIStyles.Color(UIStyle.Green), box.RectColor);
+                    }
+                    Check("txtUserName", " ", "张三");
+                    Check("txtMobile", "12800000000", "13800000000");
+                    Check("txtPassword", "abcdefgh", "abcd1234");
+                    Check("txtPassword1", "abcd123", "abcd1234");
+                    var agree = Ui.Field<UICheckBox>(dlg, "uiCheckBox1");
+                    agree.Checked = true;
+                    Assert.Equal(UIStyle.Green, agree.Style);
+                    agree.Checked = false;
+                    Assert.Equal(UIStyle.Red, agree.Style);
                 }
-                Check("txtUserName", " ", "张三");
-                Check("txtMobile", "12800000000", "13800000000");
-                Check("txtPassword", "abcdefgh", "abcd1234");
-                Check("txtPassword1", "abcd123", "abcd1234");
-                var agree = Ui.Field<UICheckBox>(dlg, "uiCheckBox1");
-                agree.Checked = true;
-                Assert.Equal(UIStyle.Green, agree.Style);
-                agree.Checked = false;
-                Assert.Equal(UIStyle.Red, agree.Style);
-            }
+            });
         }
 
         [Fact]
         public void TemplatePickerFiltersChoosesAndRefusesOkWithoutChoice()
         {
-            Ui.Watch();
-            using (var dlg = new DlgTemplate())
+            Ui.Run(() =>
             {
-                dlg.Show();
-                var grid = Ui.Field<HighlightDataGridView>(dlg, "uiDataGridView1");
-                Ui.Pump(() => grid.Rows.Count > 0, 3000);
-                string[] Shown() => ((DataTable)grid.DataSource).Rows.Cast<DataRow>().SelectMany(r => new[] { r[1], r[3], r[5] }).Select(t => (string)t).Where(t => t != "EMPTY").ToArray();
-                Assert.Equal(new[] { "全部", "教育", "科技", "医疗" }, Ui.Field<UIComboBox>(dlg, "cbxIndustry").Items.Cast<string>());
-                Assert.Equal(2, grid.Rows.Count);
-                Assert.Equal(new[] { "t001", "t002", "t003", "t004", "t005" }, Shown());
-                Ui.Field<UIComboBox>(dlg, "cbxColor").SelectedItem = "蓝色";
-                Assert.Equal(new[] { "t001", "t003" }, Shown());
-                Ui.Field<UIComboBox>(dlg, "cbxIndustry").SelectedItem = "科技";
-                Assert.Equal(new[] { "t003" }, Shown());
-                var ok = Ui.Field<UIButton>(dlg, "uiButton1");
-                ok.PerformClick();
-                Ui.Pump(() => Ui.Boxes.Count > 0, 3000);
-                Assert.Equal(new[] { "错误" }, Ui.Boxes);
-                Assert.True(dlg.Visible);
-                typeof(DlgTemplate).GetMethod("OnCellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .Invoke(dlg, new object[] { grid, new DataGridViewCellEventArgs(0, 0) });
-                Assert.Equal("t003", dlg.TemplateId);
-            }
+                Ui.Watch();
+                using (var dlg = new DlgTemplate())
+                {
+                    dlg.Show();
+                    var grid = Ui.Field<HighlightDataGridView>(dlg, "uiDataGridView1");
+                    Ui.Pump(() => grid.Rows.Count > 0, 3000);
+                    string[] Shown() => ((DataTable)grid.DataSource).Rows.Cast<DataRow>().SelectMany(r => new[] { r[1], r[3], r[5] }).Select(t => (string)t).Where(t => t != "EMPTY").ToArray();
+                    Assert.Equal(new[] { "全部", "教育", "科技", "医疗" }, Ui.Field<UIComboBox>(dlg, "cbxIndustry").Items.Cast<string>());
+                    Assert.Equal(2, grid.Rows.Count);
+                    Assert.Equal(new[] { "t001", "t002", "t003", "t004", "t005" }, Shown());
+                    Ui.Field<UIComboBox>(dlg, "cbxColor").SelectedItem = "蓝色";
+                    Assert.Equal(new[] { "t001", "t003" }, Shown());
+                    Ui.Field<UIComboBox>(dlg, "cbxIndustry").SelectedItem = "科技";
+                    Assert.Equal(new[] { "t003" }, Shown());
+                    var ok = Ui.Field<UIButton>(dlg, "uiButton1");
+                    ok.PerformClick();
+                    Ui.Pump(() => Ui.Boxes.Count > 0, 3000);
+                    Assert.Equal(new[] { "错误" }, Ui.Boxes);
+                    Assert.True(dlg.Visible);
+                    typeof(DlgTemplate).GetMethod("OnCellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(dlg, new object[] { grid, new DataGridViewCellEventArgs(0, 0) });
+                    Assert.Equal("t003", dlg.TemplateId);
+                }
+            });
         }
 
         [Fact]
         public void StyleLibraryEditsAreSavedToRes()
         {
-            var lib = JsonConvert.DeserializeObject<StyleLib>(File.ReadAllText(Path.Combine(Static.GetRootPath(), "Res", "StyleLib.json")));
-            lib.LibId = "test-lib";
-            Ui.Watch();
-            using (var form = new Form())
-            using (var editor = new UCStyleLib(lib) { Dock = DockStyle.Fill })
+            Ui.Run(() =>
             {
-                form.Controls.Add(editor);
-                form.Show();
-                var level2 = Ui.Field<UcStyel>(editor, "ucLevel2");
-                Ui.Field<NumericUpDown>(level2, "numSize").Value = 18;
-                Ui.Field<CheckBox>(level2, "chkBold").Checked = false;
-                var numbers = Ui.Field<ComboBox>(level2, "cbxNumber");
-                numbers.SelectedItem = numbers.Items.Cast<DisplayStyle>().Single(d => d.Name == "（1）");
-                Ui.Field<NumericUpDown>(Ui.Field<UcStyel>(editor, "ucText"), "numLineSpacing").Value = 2;
-                Ui.Field<UIButton>(editor, "btnOK").PerformClick();
-                Ui.Pump(() => Ui.Boxes.Count > 0, 3000);
-            }
-            var path = Path.Combine(Static.GetRootPath(), "Res", "test-lib");
-            var saved = JsonConvert.DeserializeObject<StyleLib>(Zip.DESDecrypt(File.ReadAllText(path), null));
-            File.Delete(path);
-            var heading2 = saved.Styles[1].WordStyles;
-            Assert.Equal((18, false, "黑体"), (heading2.Font.Size, heading2.Font.Bold, heading2.Font.Name));
-            Assert.Equal(("（1）", "（%2）", 0), (saved.ListTemplate.Levels[1].DisplayName, saved.ListTemplate.Levels[1].NumberFormat, saved.ListTemplate.Levels[1].NumberStyle));
-            Assert.Equal(2.0, saved.Styles[4].WordStyles.ParagraphFormat.LineSpacing);
-            Assert.Equal("1.1.1", saved.ListTemplate.Levels[2].DisplayName);
+                var lib = JsonConvert.DeserializeObject<StyleLib>(File.ReadAllText(Path.Combine(Static.GetRootPath(), "Res", "StyleLib.json")));
+                lib.LibId = "test-lib";
+                Ui.Watch();
+                using (var form = new Form())
+                using (var editor = new UCStyleLib(lib) { Dock = DockStyle.Fill })
+                {
+                    form.Controls.Add(editor);
+                    form.Show();
+                    var level2 = Ui.Field<UcStyel>(editor, "ucLevel2");
+                    Ui.Field<NumericUpDown>(level2, "numSize").Value = 18;
+                    Ui.Field<CheckBox>(level2, "chkBold").Checked = false;
+                    var numbers = Ui.Field<ComboBox>(level2, "cbxNumber");
+                    numbers.SelectedItem = numbers.Items.Cast<DisplayStyle>().Single(d => d.Name == "（1）");
+                    Ui.Field<NumericUpDown>(Ui.Field<UcStyel>(editor, "ucText"), "numLineSpacing").Value = 2;
+                    Ui.Field<UIButton>(editor, "btnOK").PerformClick();
+                    Ui.Pump(() => Ui.Boxes.Count > 0, 3000);
+                }
+                var path = Path.Combine(Static.GetRootPath(), "Res", "test-lib");
+                var saved = JsonConvert.DeserializeObject<StyleLib>(Zip.DESDecrypt(File.ReadAllText(path), null));
+                File.Delete(path);
+                var heading2 = saved.Styles[1].WordStyles;
+                Assert.Equal((18, false, "黑体"), (heading2.Font.Size, heading2.Font.Bold, heading2.Font.Name));
+                Assert.Equal(("（1）", "（%2）", 0), (saved.ListTemplate.Levels[1].DisplayName, saved.ListTemplate.Levels[1].NumberFormat, saved.ListTemplate.Levels[1].NumberStyle));
+                Assert.Equal(2.0, saved.Styles[4].WordStyles.ParagraphFormat.LineSpacing);
+                Assert.Equal("1.1.1", saved.ListTemplate.Levels[2].DisplayName);
+            });
         }
 
         [Fact]
         public void ActivationWindowOpensAtThePayAddress()
         {
-            StandIn.Reset();
-            StandIn.SignedIn();
-            Ui.Watch();
-            var timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) => { timer.Stop(); UIUtils.ShowActiveForm(Static.License, UIStyle.Blue); };
-            timer.Start();
-            Ui.Pump(() => Ui.Boxes.Count > 0, 5000);
-            Assert.Equal(new[] { "激活" }, Ui.Boxes);
-            var form = (DlgBrowserPay1)typeof(UIUtils).GetField("form", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-            var url = typeof(DlgBrowser2).GetField("url", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
-            Assert.Equal($"{StandIn.Url}pay?phone=13800000000&license={Static.License}", url);
-            UIUtils.DisposeInstance();
+            Ui.Run(() =>
+            {
+                StandIn.Reset();
+                StandIn.SignedIn();
+                Ui.Watch();
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (s, e) => { timer.Stop(); UIUtils.ShowActiveForm(Static.License, UIStyle.Blue); };
+                timer.Start();
+                Ui.Pump(() => Ui.Boxes.Count > 0, 5000);
+                Assert.Equal(new[] { "激活" }, Ui.Boxes);
+                var form = (DlgBrowserPay1)typeof(UIUtils).GetField("form", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+                var url = typeof(DlgBrowser2).GetField("url", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+                Assert.Equal($"{StandIn.Url}pay?phone=13800000000&license={Static.License}", url);
+                UIUtils.DisposeInstance();
+            });
         }
     }
 }

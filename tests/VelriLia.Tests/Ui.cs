@@ -21,9 +21,13 @@ namespace VelriLia.Tests
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);
         }
 
-        /// <summary>Forgets the boxes seen so far and closes each modal box that opens from now on on this thread.</summary>
+        /// <summary>
+        /// Makes this thread a WinForms UI thread (awaits in handlers come back to it, as in the
+        /// host), forgets the boxes seen so far and closes each modal box that opens from now on.
+        /// </summary>
         public static void Watch()
         {
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             Boxes.Clear();
             closer?.Dispose();
             closer = new Timer { Interval = 100 };
@@ -39,6 +43,52 @@ namespace VelriLia.Tests
                 }
             };
             closer.Start();
+        }
+
+        private static readonly System.Collections.Concurrent.BlockingCollection<Action> Work = new System.Collections.Concurrent.BlockingCollection<Action>();
+
+        static Ui()
+        {
+            var thread = new System.Threading.Thread(() =>
+            {
+                foreach (var test in Work.GetConsumingEnumerable())
+                {
+                    test();
+                }
+            });
+            thread.IsBackground = true;
+            thread.SetApartmentState(System.Threading.ApartmentState.STA);
+            thread.Start();
+        }
+
+        /// <summary>
+        /// Runs a screen's test on the one UI thread all screens share, as in the host, so that
+        /// awaits in their handlers come back to a thread that pumps messages.
+        /// </summary>
+        public static void Run(Action test)
+        {
+            Exception failure = null;
+            var done = new System.Threading.ManualResetEventSlim();
+            Work.Add(() =>
+            {
+                try
+                {
+                    test();
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+                finally
+                {
+                    done.Set();
+                }
+            });
+            done.Wait();
+            if (failure != null)
+            {
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
+            }
         }
 
         public static void Pump(Func<bool> done, int milliseconds = 15000)
