@@ -1,5 +1,6 @@
 using AlreFen.UI;
 using Microsoft.Office.Interop.Excel;
+using Range = Microsoft.Office.Interop.Excel.Range;
 using Microsoft.SemanticKernel;
 using Microsoft.VisualBasic;
 using VelriLia.Common;
