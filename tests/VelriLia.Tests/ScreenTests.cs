@@ -76,7 +76,7 @@ namespace VelriLia.Tests
         }
 
         [Fact]
-        public void StyleLibraryEditsAreSavedToRes()
+        public void StyleLibraryEditsAreSavedToResAndReadBackByWordStyleManager()
         {
             Ui.Run(() =>
             {
@@ -98,8 +98,10 @@ namespace VelriLia.Tests
                     Ui.Pump(() => Ui.Boxes.Count > 0, 3000);
                 }
                 var path = Path.Combine(Static.GetRootPath(), "Res", "test-lib");
-                var saved = JsonConvert.DeserializeObject<StyleLib>(Zip.DESDecrypt(File.ReadAllText(path), null));
+                var libs = new WordStyleManager().GetStyleConfig();
                 File.Delete(path);
+                var saved = libs.Single(l => l.LibId == "test-lib");
+                Assert.Equal("默认样式", libs.Single(l => l.LibId == "default").LibName);
                 var heading2 = saved.Styles[1].WordStyles;
                 Assert.Equal((18, false, "黑体"), (heading2.Font.Size, heading2.Font.Bold, heading2.Font.Name));
                 Assert.Equal(("（1）", "（%2）", 0), (saved.ListTemplate.Levels[1].DisplayName, saved.ListTemplate.Levels[1].NumberFormat, saved.ListTemplate.Levels[1].NumberStyle));

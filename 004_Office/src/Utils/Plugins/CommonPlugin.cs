@@ -16,6 +16,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using static System.Net.Mime.MediaTypeNames;
 using ChatMessage = OfficeAI.Chat.ChatMessage;
+using ChatResult = OfficeAI.Chat.ChatResult;
 
 namespace Office.Utils.Plugins
 {
@@ -82,7 +83,7 @@ namespace Office.Utils.Plugins
                         {
                             Content = "",
                             Role = RoleType.Assistant,
-                            MsgType = MsgType.Image,
+                            MsgType = MsgType.AssisTextAndImages,
                             ImagePathList = new List<string>() { tempPath }
                         };
                         _ui.AddAssistantMessage(chat);
@@ -124,7 +125,7 @@ namespace Office.Utils.Plugins
                         var chat = new AlreFen.ChatMessage
                         {
                             Role = RoleType.Assistant,
-                            MsgType = MsgType.Html,
+                            MsgType = MsgType.AssisWebView,
                             Content = "知识图谱已生成",
                             Html = html
                         };
@@ -662,7 +663,7 @@ namespace Office.Utils.Plugins
                         var chat = new AlreFen.ChatMessage
                         {
                             Role = RoleType.Assistant,
-                            MsgType = MsgType.Html,
+                            MsgType = MsgType.AssisWebView,
                             Content = "词语解释卡片已生成",
                             Url = tempPath
                         };
@@ -719,7 +720,7 @@ namespace Office.Utils.Plugins
                         var chat = new AlreFen.ChatMessage
                         {
                             Role = RoleType.Assistant,
-                            MsgType = MsgType.Html,
+                            MsgType = MsgType.AssisWebView,
                             Content = "地图已生成",
                             Url = tempPath
                         };
@@ -784,7 +785,7 @@ namespace Office.Utils.Plugins
                     var chat = new AlreFen.ChatMessage
                     {
                         Role = RoleType.Assistant,
-                        MsgType = MsgType.Markdown,
+                        MsgType = MsgType.AssisText,
                         Content = resultStr
                     };
                     _ui.AddAssistantMessage(chat);
@@ -815,7 +816,7 @@ namespace Office.Utils.Plugins
                     var chat = new AlreFen.ChatMessage
                     {
                         Role = RoleType.Assistant,
-                        MsgType = MsgType.Markdown,
+                        MsgType = MsgType.AssisText,
                         Content = summary
                     };
                     _ui.AddAssistantMessage(chat);
@@ -876,7 +877,7 @@ namespace Office.Utils.Plugins
                         var chat = new AlreFen.ChatMessage
                         {
                             Role = RoleType.Assistant,
-                            MsgType = MsgType.Html,
+                            MsgType = MsgType.AssisWebView,
                             Content = "分析图已生成",
                             Html = chartHtml
                         };

@@ -12,7 +12,6 @@ using Microsoft.SemanticKernel;
 using VelriLia.Common;
 using VelriLia.Common.Entity;
 using VelriLia.Common.Utils;
-using OfficeAI.Http.ServerSentEvents;
 using Application = Microsoft.Office.Interop.PowerPoint.Application;
 using Path = System.IO.Path;
 
@@ -184,7 +183,7 @@ namespace Office.Utils.Plugins
                         ChatMessage chatMessage = new ChatMessage
                         {
                             Role = RoleType.Assistant,
-                            MsgType = MsgType.Text,
+                            MsgType = MsgType.AssisText,
                             Content = "思维导图已生成",
                             Html = text,
                         };
