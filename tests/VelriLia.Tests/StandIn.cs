@@ -17,6 +17,8 @@ namespace VelriLia.Tests
     {
         public static readonly string Url;
 
+        private static HttpListener listener;
+
         public static readonly string Folder = Path.Combine(Path.GetTempPath(), "velrilia-tests-" + Guid.NewGuid().ToString("N"));
 
         static StandIn()
@@ -26,7 +28,7 @@ namespace VelriLia.Tests
             var port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             Url = $"http://127.0.0.1:{port}/";
-            StandInService.Program.Start(Url);
+            listener = StandInService.Program.Start(Url);
             Environment.SetEnvironmentVariable("VELRILIA_SERVICE_URL", Url);
             Directory.CreateDirectory(Folder);
             Static.LoginFilePath = Path.Combine(Folder, "login.json");
@@ -42,9 +44,27 @@ namespace VelriLia.Tests
             Static.GetAIModelConfig(true);
         }
 
+        /// <summary>A saved sign-in, restored by Static from the login file.</summary>
         public static LocalData SignedIn()
         {
-            return Static.LocalData = new LocalData("测试用户", "1001", "token-1001", "", "", "13800000000", "", "127.0.0.1", "", "1", "", 0);
+            var login = new LocalData("测试用户", "1001", "token-1001", "", "", "13800000000", "", "127.0.0.1", "", "1", "", 0);
+            File.WriteAllText(Static.LoginFilePath, Newtonsoft.Json.JsonConvert.SerializeObject(login));
+            Static.LocalData = null;
+            return Static.LocalData;
+        }
+
+        /// <summary>Runs the action while the service is down.</summary>
+        public static void Down(Action action)
+        {
+            listener.Stop();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                listener = StandInService.Program.Start(Url);
+            }
         }
     }
 }

@@ -11,6 +11,7 @@ using VelriLia.Office.Utils;
 using Office.Utils.Plugins;
 using OfficeAI;
 using OfficeAI.Chat;
+using ChatResult = OfficeAI.Chat.ChatResult;
 using Polly;
 using Sunny.UI;
 using System;
@@ -621,7 +622,7 @@ namespace VelriLia.Office.UI
             string userInput = ((System.Windows.Controls.TextBox)_chatControl.InputChatText).Text.Trim();
 
             #region 检查大模型和上下文是否合法
-            if (!Office.Utils.Helper.VerifyPrompt(userInput))
+            if (!Helper.VerifyPrompt(userInput))
                 return;
 
             var cofAI = Static.GetAIModelConfig();
@@ -629,7 +630,7 @@ namespace VelriLia.Office.UI
             // opens and the message is not sent.
             if (cofAI.ServerType == 0)//如果是使用的是专用API大模型，则检查授权额度
             {
-                bool verifyRes = await InfoUtils.VerifyUserRetry(autoStart: false, showUI: false, retryTs: 8); //检验一次是否可用
+                bool verifyRes = await InfoUtils.VerifyUserRetry(false, false, 8); //检验一次是否可用
                 if (!verifyRes)
                 {
                     //如果不可用，调出次数耗尽窗体
@@ -906,13 +907,13 @@ namespace VelriLia.Office.UI
             async void ContentReceived(ChatResult res)
             {
                 // 处理深度思考内容
-                var deepThinkingContent = Helper.ProcessReasoningContent(res);
+                var deepThinkingContent = Helper.GetThinkingText(res);
                 if (!string.IsNullOrEmpty(deepThinkingContent))
                 {
                     _chatControl.UpdateThinkingMessage(deepThinkingContent);
                 }
                 // 处理普通回复内容
-                _chatControl.UpdateMessage(Helper.GetTextFromChatResult(res, ref response));
+                _chatControl.UpdateMessage(Helper.ExtractChatContent(res, ref response));
             }
 
             // response is passed by ref to GetTextFromChatResult on every chunk. The value it

@@ -17,12 +17,9 @@ using Microsoft.Web.WebView2.WinForms;
 using VelriLia.Common;
 using VelriLia.Common.Entity;
 using VelriLia.Common.Interface;
-using VelriLia.Common.Response;
 using VelriLia.Common.Utils;
-using VelriLia.Office.Properties;
 using VelriLia.Office.Utils;
 using OfficeAI;
-using OfficeAI.Bing;
 using OfficeAI.Chat;
 using Point = System.Drawing.Point;
 using Polly;
@@ -439,7 +436,7 @@ namespace VelriLia.Office.UI
                 // skips it.
                 if (!(await InfoUtils.VerifyUserRetry()))
                 {
-                    UIUtils.ShowActiveForm(Static.License, Sunny.UI.UIStyle.Blue, dialog: false);
+                    UIUtils.ShowActiveForm(Static.License, Sunny.UI.UIStyle.Blue, isEo: false);
 
                     CommonUtils.LogError("每日次数限制", $"PPT智能命令行-{text}");
 
@@ -808,14 +805,14 @@ namespace VelriLia.Office.UI
             string reply = "";
             await officeAIAPI.Chat.StreamChatAsync(request, (res) =>
             {
-                string thinking = Helper.GetThinkingContent(res);
+                string thinking = Helper.GetThinkingText(res);
                 if (!string.IsNullOrEmpty(thinking))
                 {
                     ChatUI.UpdateThinkingMessage(thinking);
                 }
                 // GetLastContent updates reply through ref, so after the stream ends reply holds
                 // the text that was streamed.
-                ChatUI.UpdateMessage(Helper.GetLastContent(res, ref reply));
+                ChatUI.UpdateMessage(Helper.ExtractChatContent(res, ref reply));
 
             });
             // Only non-empty streamed answers are recorded, under the same lock and trim rule as

@@ -12,8 +12,6 @@ using VelriLia.Office.Utils;
 using Newtonsoft.Json;
 
 using OfficeAI.Chat;
-using OfficeAI.Models;
-using OfficeAI.Tools;
 
 using Polly;
 
@@ -359,7 +357,7 @@ namespace VelriLia.Office.UI
                 // The daily usage check applies only in service mode.
                 if (!await InfoUtils.VerifyUserRetry())
                 {
-                    UIUtils.ShowActiveForm(Static.License);
+                    UIUtils.ShowActiveForm(Static.License, UIStyle.Blue);
                     CommonUtils.LogError("每日次数限制", $"Word智能命令行-{userMessage}");  
                     return;
                 }
