@@ -67,6 +67,7 @@ namespace StandInService
         {
             var path = request.Url.AbsolutePath;
             var query = request.QueryString;
+            Console.WriteLine(request.HttpMethod + " " + request.Url.PathAndQuery);
             if (path.EndsWith("/GetVerifyInfo"))
             {
                 // the licence server: it always refuses
