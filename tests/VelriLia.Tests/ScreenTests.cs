@@ -101,7 +101,7 @@ namespace VelriLia.Tests
                 var libs = new WordStyleManager().GetStyleConfig();
                 File.Delete(path);
                 var saved = libs.Single(l => l.LibId == "test-lib");
-                Assert.Equal("默认样式", libs.Single(l => l.LibId == "default").LibName);
+                Assert.Equal("自定义", libs.Single(l => l.LibId == "default").LibName);
                 var heading2 = saved.Styles[1].WordStyles;
                 Assert.Equal((18, false, "黑体"), (heading2.Font.Size, heading2.Font.Bold, heading2.Font.Name));
                 Assert.Equal(("（1）", "（%2）", 0), (saved.ListTemplate.Levels[1].DisplayName, saved.ListTemplate.Levels[1].NumberFormat, saved.ListTemplate.Levels[1].NumberStyle));
