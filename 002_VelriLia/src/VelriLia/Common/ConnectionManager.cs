@@ -213,6 +213,7 @@ namespace VelriLia.Common
 		internal void SetAccountUrls(string l)
 		{
 			genUrl = genBackupUrl = apiUrl = apiBackupUrl = regUrl = changePassUrl = pptWebUrl = l;
+			// The pay address keeps the phone and licence slots that UIUtils.ShowActiveForm fills.
 			payUrl = l + "pay?phone={0}&license={1}";
 			khubBackendUrl = ocrTextUrl = ocrTextBackupUrl = pdfUrl = convertUrl = l;
 			pdf2DocUrl = doc2OfdUrl = ocrTableUrl = ocrTableBackupUrl = l;
