@@ -168,12 +168,6 @@ namespace Sunny.UI
             set => BackColor = value;
         }
 
-        public Color FillColor
-        {
-            get => edit.BackColor;
-            set => edit.BackColor = value;
-        }
-
         public Color FillColor2 { get; set; }
 
         public Color ButtonFillColor { get; set; }
@@ -291,7 +285,7 @@ namespace Sunny.UI
         }
     }
 
-    /// <summary>A panel with a border of RectSize pixels and its Text drawn at TextAlignment.</summary>
+    /// <summary>A panel with a blue border of RectSize pixels and its Text drawn at TextAlignment.</summary>
     public class UIPanel : Panel
     {
         private int rectSize = 1;
@@ -311,23 +305,19 @@ namespace Sunny.UI
             }
         }
 
-        public Color RectColor { get; set; } = UIStyles.Color(UIStyle.Blue);
-
         public ContentAlignment TextAlignment { get; set; } = ContentAlignment.MiddleCenter;
-
-        public bool ShowText { get; set; } = true;
 
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
             if (RectSize > 0)
             {
-                using (var pen = new Pen(RectColor, RectSize))
+                using (var pen = new Pen(UIStyles.Color(UIStyle.Blue), RectSize))
                 {
                     e.Graphics.DrawRectangle(pen, RectSize / 2, RectSize / 2, Width - RectSize, Height - RectSize);
                 }
             }
-            if (ShowText && !string.IsNullOrEmpty(Text))
+            if (!string.IsNullOrEmpty(Text))
             {
                 var h = UIStyles.Horizontal(TextAlignment);
                 var flags = h == HorizontalAlignment.Center ? TextFormatFlags.HorizontalCenter : h == HorizontalAlignment.Right ? TextFormatFlags.Right : TextFormatFlags.Left;
