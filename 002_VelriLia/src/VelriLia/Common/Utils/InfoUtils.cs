@@ -59,21 +59,19 @@ namespace VelriLia.Common.Utils
 
             if (l != null && !isRefresh)
             {
+                try
                 {
-                    try
+                    var info = await VerifyUserByLocal(webUrl, timeout);
+                    if (info != null)
                     {
-                        var info = await VerifyUserByLocal(webUrl, timeout);
-                        if (info != null)
+                        if (info.IsPass)
                         {
-                            if (info.IsPass)
-                            {
-                                return true;
-                            }
+                            return true;
                         }
                     }
-                    catch (Exception)
-                    {
-                    }
+                }
+                catch (Exception)
+                {
                 }
             }
             return false;
