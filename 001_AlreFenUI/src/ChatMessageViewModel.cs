@@ -83,6 +83,11 @@ namespace AlreFen.UI
             }
         }
 
+        /// <summary>
+        /// Empty, so the template's ExtraContent, which shows this object, shows nothing for a text message.
+        /// </summary>
+        public override string ToString() => string.Empty;
+
         private void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));

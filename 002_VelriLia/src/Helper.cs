@@ -24,9 +24,11 @@ public static class Helper
         return result?.Choices?.FirstOrDefault()?.Delta?.ReasoningContent;
     }
 
-    /// <summary>Appends the chunk's content to the text so far and returns that text.</summary>
+    /// <summary>Appends the chunk's content to the text so far and returns only this chunk's content.</summary>
     public static string ExtractChatContent(ChatResult result, ref string text)
     {
-        return text += result?.Choices?.FirstOrDefault()?.Delta?.Content;
+        var content = result?.Choices?.FirstOrDefault()?.Delta?.Content;
+        text += content;
+        return content;
     }
 }

@@ -1,20 +1,22 @@
 // Stand-in for the MdXaml WPF library, written from its callers (ChatUI.xaml and ChatUI.xaml.cs
-// in 001_AlreFenUI): a scroll viewer that shows its Markdown as plain, wrapped text.
+// in 001_AlreFenUI): a flow document viewer that shows its Markdown as one plain paragraph, so
+// the text can be selected and copied (Ctrl+A, Ctrl+C) as ChatUI's copy and export do.
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Documents;
 
 namespace MdXaml
 {
-    public class MarkdownScrollViewer : ScrollViewer
+    public class MarkdownScrollViewer : FlowDocumentScrollViewer
     {
         public static readonly DependencyProperty MarkdownProperty = DependencyProperty.Register(
             "Markdown", typeof(string), typeof(MarkdownScrollViewer), new PropertyMetadata(null, OnMarkdownChanged));
 
-        private readonly TextBlock textBlock = new TextBlock { TextWrapping = TextWrapping.Wrap };
+        private readonly Paragraph paragraph = new Paragraph();
 
         public MarkdownScrollViewer()
         {
-            Content = textBlock;
+            Document = new FlowDocument(paragraph);
         }
 
         public string Markdown
@@ -25,7 +27,9 @@ namespace MdXaml
 
         private static void OnMarkdownChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            ((MarkdownScrollViewer)sender).textBlock.Text = (string)e.NewValue;
+            var paragraph = ((MarkdownScrollViewer)sender).paragraph;
+            paragraph.Inlines.Clear();
+            paragraph.Inlines.Add(new Run((string)e.NewValue));
         }
     }
 }

@@ -116,7 +116,7 @@ namespace OfficeAI.Chat
             return Helper.GetThinkingText(this);
         }
 
-        /// <summary>Appends this chunk's content to the text so far and returns it (Helper.ExtractChatContent).</summary>
+        /// <summary>Appends this chunk's content to the text so far and returns only this chunk's content (Helper.ExtractChatContent).</summary>
         public string Read(ref string text)
         {
             return Helper.ExtractChatContent(this, ref text);

@@ -916,7 +916,7 @@ namespace VelriLia.Office.UI
                 _chatControl.UpdateMessage(Helper.ExtractChatContent(res, ref response));
             }
 
-            // response is passed by ref to GetTextFromChatResult on every chunk. The value it
+            // response is passed by ref to Helper.ExtractChatContent on every chunk. The value it
             // holds after the stream ends is what gets stored in the history.
             await officeAIAPI.Chat.StreamChatAsync(chatRequest, ContentReceived);
 

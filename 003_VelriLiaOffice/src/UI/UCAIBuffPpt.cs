@@ -810,8 +810,8 @@ namespace VelriLia.Office.UI
                 {
                     ChatUI.UpdateThinkingMessage(thinking);
                 }
-                // GetLastContent updates reply through ref, so after the stream ends reply holds
-                // the text that was streamed.
+                // Helper.ExtractChatContent adds each chunk to reply through ref and returns only
+                // the chunk, so after the stream ends reply holds the text that was streamed.
                 ChatUI.UpdateMessage(Helper.ExtractChatContent(res, ref reply));
 
             });
