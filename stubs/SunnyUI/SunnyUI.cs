@@ -35,9 +35,42 @@ namespace Sunny.UI
         }
     }
 
+    /// <summary>A form without the system border: its top padding is the title band, where it
+    /// draws its Text and a close box.</summary>
     public class UIForm : Form
     {
         private UIStyle style;
+
+        public UIForm()
+        {
+            FormBorderStyle = FormBorderStyle.None;
+            Padding = new Padding(0, 35, 0, 0);
+            ResizeRedraw = true;
+        }
+
+        private Rectangle CloseBox => new Rectangle(Width - Padding.Top, 0, Padding.Top, Padding.Top);
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            var c = UIStyles.Color(style);
+            using (var brush = new SolidBrush(c.IsEmpty ? UIStyles.Color(UIStyle.Blue) : c))
+                e.Graphics.FillRectangle(brush, 0, 0, Width, Padding.Top);
+            TextRenderer.DrawText(e.Graphics, Text, Font, new Rectangle(8, 0, Width - Padding.Top - 8, Padding.Top), System.Drawing.Color.White, TextFormatFlags.VerticalCenter);
+            TextRenderer.DrawText(e.Graphics, "✕", Font, CloseBox, System.Drawing.Color.White, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+        }
+
+        protected override void OnMouseClick(MouseEventArgs e)
+        {
+            base.OnMouseClick(e);
+            if (CloseBox.Contains(e.Location)) Close();
+        }
+
+        protected override void OnTextChanged(EventArgs e)
+        {
+            base.OnTextChanged(e);
+            Invalidate();
+        }
 
         public UIStyle Style
         {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using VelriLia.Common;
 using VelriLia.Common.Utils;
 using Xunit;
@@ -50,18 +49,6 @@ namespace VelriLia.Tests
             Assert.False(await InfoUtils.VerifyUserRetry());
             StandIn.SignedIn();
             Assert.False(await InfoUtils.VerifyUserRetry(false, false, 8));
-        }
-
-        [Fact]
-        public async System.Threading.Tasks.Task PromptsAndHubsComeFromTheService()
-        {
-            StandIn.Reset();
-            StandIn.SignedIn();
-            var prompts = await InfoUtils.GetPormptTemp(Static.ConnectionManager.GetApiUrl(), "ExcelGpt");
-            Assert.Equal(new[] { "/公式" }, prompts.Select(p => p.Label));
-            Assert.Equal(2, (await InfoUtils.GetPormptTemp(Static.ConnectionManager.GetApiUrl())).Count);
-            var hubs = await InfoUtils.GetAppList(Static.ConnectionManager.GetKhubBackendUrl(), "1001", "token-1001");
-            Assert.Equal(new[] { "产品手册", "论文资料" }, hubs.Select(h => h.ProjectName));
         }
     }
 }

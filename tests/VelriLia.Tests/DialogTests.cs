@@ -75,6 +75,7 @@ namespace VelriLia.Tests
                     }
                 }
                 Assert.Equal(new[] { "重置密码", "注册-注册失败可联系我们，微信：demo_helpdesk" }, Ui.Boxes);
+                Assert.Equal(new[] { StandIn.Url, StandIn.Url }, Ui.Pages);
             });
         }
 

@@ -14,6 +14,9 @@ namespace VelriLia.Tests
     {
         public static readonly List<string> Boxes = new List<string>();
 
+        /// <summary>The address of each page dialog (DlgBrowser2) that was closed.</summary>
+        public static readonly List<string> Pages = new List<string>();
+
         private static Timer closer;
 
         public static T Field<T>(object owner, string name)
@@ -29,6 +32,7 @@ namespace VelriLia.Tests
         {
             System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             Boxes.Clear();
+            Pages.Clear();
             closer?.Dispose();
             closer = new Timer { Interval = 100 };
             closer.Tick += (s, e) =>
@@ -38,6 +42,7 @@ namespace VelriLia.Tests
                     if (f.Modal)
                     {
                         Boxes.Add(f.Text);
+                        if (f is VelriLia.Office.DlgBrowser2) Pages.Add((string)typeof(VelriLia.Office.DlgBrowser2).GetField("url", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
                         f.Close();
                     }
                 }

@@ -37,7 +37,7 @@ namespace VelriLia.Office.UI
             List<DisplayStyle> numbers = string.IsNullOrEmpty(displayName) ? new List<DisplayStyle> { DisplayStyle.StyleZW } : DisplayStyle.GetAll();
             cbxNumber.Items.AddRange(numbers.ToArray());
             cbxNumber.SelectedItem = numbers.FirstOrDefault(d => d.Name == displayName) ?? numbers[0];
-            var table = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2 };
+            var table = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, RowCount = 1 };
             table.Controls.Add(new UILabel { Text = style.StyleName ?? $"{level}级", AutoSize = true }, 0, 0);
             AddRow(table, "字体", cbxFont);
             AddRow(table, "字号", numSize);
