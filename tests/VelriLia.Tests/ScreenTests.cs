@@ -123,9 +123,7 @@ namespace VelriLia.Tests
                 timer.Start();
                 Ui.Pump(() => Ui.Boxes.Count > 0, 5000);
                 Assert.Equal(new[] { "激活" }, Ui.Boxes);
-                var form = (DlgBrowserPay1)typeof(UIUtils).GetField("form", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-                var url = typeof(DlgBrowser2).GetField("url", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
-                Assert.Equal($"{StandIn.Url}pay?phone=13800000000&license={Static.License}", url);
+                Assert.Equal(new[] { $"{StandIn.Url}pay?phone=13800000000&license={Static.License}" }, Ui.Pages);
                 UIUtils.DisposeInstance();
             });
         }
