@@ -43,6 +43,15 @@ namespace VelriLia.Tests
         }
 
         [Fact]
+        public async System.Threading.Tasks.Task DownloadWithAnErrorStatusFailsAndWritesNoFile()
+        {
+            var file = System.IO.Path.Combine(StandIn.Folder, "out.docx");
+            await Assert.ThrowsAsync<System.Net.Http.HttpRequestException>(() => HttpHelper.ConvertPdf2WordAsync(StandIn.Url + "missing.docx", file));
+            await Assert.ThrowsAsync<System.Net.Http.HttpRequestException>(() => HttpHelper.ConvertDoc2OfdAsync(StandIn.Url + "missing.ofd", file));
+            Assert.False(System.IO.File.Exists(file));
+        }
+
+        [Fact]
         public async System.Threading.Tasks.Task LicenceCheckFailsBecauseTheServerRefuses()
         {
             StandIn.Reset();

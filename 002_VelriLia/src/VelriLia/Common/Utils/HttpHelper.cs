@@ -120,6 +120,7 @@ namespace VelriLia.Common.Utils
                     client.Timeout = TimeSpan.FromSeconds(5);
 
                     var response = await client.GetAsync(new Uri(cUrl));
+                    response.EnsureSuccessStatusCode();
 
                     using (var fileStream = await response.Content.ReadAsStreamAsync())
                     {
@@ -156,6 +157,7 @@ namespace VelriLia.Common.Utils
                     client.Timeout = TimeSpan.FromSeconds(5);
 
                     var response = await client.GetAsync(new Uri(cUrl));
+                    response.EnsureSuccessStatusCode();
 
                     using (var fileStream = await response.Content.ReadAsStreamAsync())
                     {

@@ -232,7 +232,7 @@ namespace VelriLia.Common.Utils
             {
                 var q = $"{hubUrl}/fileserver/api/Loging/GetAppList?userId={userId}&token={token}";
 
-                var httpClient = new HttpClient
+                using var httpClient = new HttpClient
                 {
                     Timeout = TimeSpan.FromSeconds(4)
                 };
