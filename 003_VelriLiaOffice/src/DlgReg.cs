@@ -70,7 +70,11 @@ public class DlgReg : UIForm
 
     private void btnOK_Click(object sender, EventArgs e)
     {
-        IsValidUserName(txtUserName.Text);
+        // The button's DialogResult is OK, so an invalid form resets it to None and stays open.
+        if (!IsValidUserName(txtUserName.Text) || !IsValidChinaPhoneNumber(txtMobile.Text) || !IsValidPassword(txtPassword.Text) || !txtPassword1.Text.Equals(txtPassword.Text) || !uiCheckBox1.Checked)
+        {
+            DialogResult = DialogResult.None;
+        }
     }
 
     private bool IsValidUserName(string userName)
@@ -143,11 +147,12 @@ public class DlgReg : UIForm
             }
 
         }
+        txtPassword1_TextChanged(sender, e);
     }
 
     private void txtPassword1_TextChanged(object sender, EventArgs e)
     {
-        // Ordinal, case-sensitive comparison, run only when this box changes.
+        // Ordinal, case-sensitive comparison, run when either password box changes.
         bool obj = txtPassword1.Text.Equals(txtPassword.Text);
         if (obj)
         {

@@ -342,7 +342,7 @@ namespace VelriLia.Office
                 if (num)
                 {
                     this.IsLogin = "1";
-                    this.SN = Zip.ZipString(this.txtPassword.Text);
+                    this.SN = this.Password;
                     this.Token = obj.accessToken;
                     this.UserId = obj.user.id;
                     string obj2 = obj.user.displayName;

@@ -2,6 +2,7 @@ using Sunny.UI;
 using System.IO;
 using System.Windows.Forms;
 using VelriLia.Common;
+using VelriLia.Common.Utils;
 using VelriLia.Office;
 using Xunit;
 
@@ -41,6 +42,7 @@ namespace VelriLia.Tests
                 Static.LocalData = null;
                 Assert.Equal(("1001", "测试用户", "13800000000", "1"), (Static.LocalData.UserId, Static.LocalData.UserName, Static.LocalData.PhoneNO, Static.LocalData.IsLogin));
                 Assert.Equal(32, Static.LocalData.Token.Length);
+                Assert.Equal(Zip.GetMD5_32("demo1234", System.Text.Encoding.Default), Static.LocalData.SN);
                 Assert.Equal(0, Static.GetAIModelConfig(true).ServerType);
             });
         }

@@ -16,12 +16,13 @@ namespace VelriLia.Tests
     public class ScreenTests
     {
         [Fact]
-        public void RegistrationFieldsTurnGreenWhenValidAndRedWhenNot()
+        public void RegistrationFieldsTurnGreenWhenValidAndRedWhenNotAndOkNeedsThemAll()
         {
             Ui.Run(() =>
             {
                 using (var dlg = new DlgReg())
                 {
+                    dlg.Show();
                     void Check(string field, string bad, string good)
                     {
                         var box = Ui.Field<UITextBox>(dlg, field);
@@ -40,6 +41,12 @@ namespace VelriLia.Tests
                     Assert.Equal(UIStyle.Green, agree.Style);
                     agree.Checked = false;
                     Assert.Equal(UIStyle.Red, agree.Style);
+                    var ok = Ui.Field<UIButton>(dlg, "btnOK");
+                    ok.PerformClick();
+                    Assert.Equal(DialogResult.None, dlg.DialogResult);
+                    agree.Checked = true;
+                    ok.PerformClick();
+                    Assert.Equal(DialogResult.OK, dlg.DialogResult);
                 }
             });
         }
@@ -71,6 +78,9 @@ namespace VelriLia.Tests
                     typeof(DlgTemplate).GetMethod("OnCellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                         .Invoke(dlg, new object[] { grid, new DataGridViewCellEventArgs(0, 0) });
                     Assert.Equal("t003", dlg.TemplateId);
+                    var chosen = dlg.TemplateImage;
+                    Ui.Field<UIComboBox>(dlg, "cbxIndustry").SelectedItem = "全部";
+                    Assert.Equal(160, chosen.Width);
                 }
             });
         }

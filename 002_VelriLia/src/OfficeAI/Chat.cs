@@ -5,6 +5,7 @@ using System.IO;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace OfficeAI.Chat
@@ -19,9 +20,10 @@ namespace OfficeAI.Chat
         }
 
         /// <summary>
-        /// Posts the request as a stream and calls the handler once for each server-sent event, until [DONE].
+        /// Posts the request as a stream and calls the handler once for each server-sent event, until [DONE]
+        /// or until the token is cancelled.
         /// </summary>
-        public async Task StreamChatAsync(ChatRequest request, Action<ChatResult> resultHandler)
+        public async Task StreamChatAsync(ChatRequest request, Action<ChatResult> resultHandler, CancellationToken cancellationToken = default)
         {
             request.Stream = true;
             using (var client = api.HttpClientFactory?.CreateClient() ?? new HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan })
@@ -29,7 +31,7 @@ namespace OfficeAI.Chat
             {
                 message.Headers.Authorization = new AuthenticationHeaderValue("Bearer", api.ApiKey);
                 message.Content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
-                using (var response = await client.SendAsync(message, HttpCompletionOption.ResponseHeadersRead).ConfigureAwait(false))
+                using (var response = await client.SendAsync(message, HttpCompletionOption.ResponseHeadersRead, cancellationToken).ConfigureAwait(false))
                 {
                     if (!response.IsSuccessStatusCode)
                     {
@@ -43,6 +45,7 @@ namespace OfficeAI.Chat
                             if (!line.StartsWith("data:")) continue;
                             var data = line.Substring(5).Trim();
                             if (data == "[DONE]") break;
+                            cancellationToken.ThrowIfCancellationRequested();
                             resultHandler(JsonConvert.DeserializeObject<ChatResult>(data));
                         }
                     }

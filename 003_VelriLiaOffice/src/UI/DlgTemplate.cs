@@ -110,9 +110,9 @@ namespace VelriLia.Office.UI
         /// </summary>
         private void LoadTemplates(string dirName, string industry = "全部", string color = "全部", string style = "全部")
         {
-            // Every reload disposes all cached thumbnails, and CellFormatting rebuilds them lazily
-            // as cells are painted.
-            foreach (var img in imageCache.Values)
+            // Every reload disposes the cached thumbnails but the chosen template's, which the
+            // caller still reads, and CellFormatting rebuilds them lazily as cells are painted.
+            foreach (var img in imageCache.Values.Where(i => i != TemplateImage))
             {
                 img.Dispose();
             }

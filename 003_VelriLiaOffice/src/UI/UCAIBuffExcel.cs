@@ -535,18 +535,17 @@ namespace VelriLia.Office.UI
         }
 
         /// <summary>
-        /// 删除最后一条智能体回复记录
+        /// 删除本轮（最后一条用户消息之后）的智能体回复及工具记录
         /// </summary>
         private void RemoveLastAssistantMessage()
         {
             lock (_chatHistoryLock)
             {
-                for (int i = _chatHistory.Count - 1; i >= 0; i--)
+                for (int i = _chatHistory.Count - 1; i >= 0 && _chatHistory[i].Role != AuthorRole.User; i--)
                 {
-                    if (_chatHistory[i].Role == AuthorRole.Assistant)
+                    if (_chatHistory[i].Role == AuthorRole.Assistant || _chatHistory[i].Role == AuthorRole.Tool)
                     {
                         _chatHistory.RemoveAt(i);
-                        break;
                     }
                 }
             }
@@ -554,9 +553,9 @@ namespace VelriLia.Office.UI
 
         /// <summary>
         /// Keeps at most maxDialogTurns*2 user and assistant messages and drops the oldest first.
-        /// System and tool messages are passed over and never removed. With the default of 5 and 13
-        /// counted messages, the first 3 are removed and 10 remain. Callers hold _chatHistoryLock
-        /// while this runs.
+        /// System messages are passed over and never removed; the tool results of a removed tool
+        /// call go with it. With the default of 5 and 13 counted messages, the first 3 are removed
+        /// and 10 remain. Callers hold _chatHistoryLock while this runs.
         /// </summary>
         private void TrimChatHistory(int maxDialogTurns = 5)
         {
@@ -580,7 +579,7 @@ namespace VelriLia.Office.UI
             // 从头部开始删除
             int index = 0;
 
-            while (index < _chatHistory.Count && needRemoveCount > 0)
+            while (index < _chatHistory.Count && (needRemoveCount > 0 || _chatHistory[index].Role == AuthorRole.Tool))
             {
                 var role = _chatHistory[index].Role;
 
@@ -589,9 +588,14 @@ namespace VelriLia.Office.UI
                     _chatHistory.RemoveAt(index);
                     needRemoveCount--;
                 }
+                else if (role == AuthorRole.Tool)
+                {
+                    //已删除的工具调用的结果随之删除
+                    _chatHistory.RemoveAt(index);
+                }
                 else
                 {
-                    //系统/工具消息永远不删除
+                    //系统消息永远不删除
                     index++;
                 }
             }
@@ -647,7 +651,7 @@ namespace VelriLia.Office.UI
             _chatControl.SetLoadingStatus(true);
 
             // 创建新的取消令牌并切换到"生成中"模式
-            _generationCts = new CancellationTokenSource();
+            var cts = _generationCts = new CancellationTokenSource();
             _isGenerating = true;
             _chatControl.SetSendButtonGeneratingMode(true);
 
@@ -662,8 +666,8 @@ namespace VelriLia.Office.UI
                     lock (_chatHistoryLock)
                     {
                         // The user message is added once, and stage two reuses the same entry.
-                        // Cancellation removes it again. Other failures remove only the last
-                        // assistant message.
+                        // Cancellation removes it again. Other failures remove only this round's
+                        // assistant messages.
                         _chatHistory.AddUserMessage(userInput);
                     }
 
@@ -674,18 +678,18 @@ namespace VelriLia.Office.UI
                         // CustomException, thrown directly or as the inner exception, stops the
                         // retries at once. Cancelling the token ends a wait with
                         // OperationCanceledException.
-                        response = await retryPolicy.ExecuteAsync(
+                        response = _kernelInner == null ? null : await retryPolicy.ExecuteAsync(
                         async ct =>
                         {
                             ct.ThrowIfCancellationRequested();
                             return await RunWithAutoToolCallsAsync(userInput, _kernelInner, ct).ConfigureAwait(false);
                         },
-                        _generationCts.Token
+                        cts.Token
                         );
                     }
-                    catch (OperationCanceledException)
+                    catch (OperationCanceledException) when (cts.IsCancellationRequested)
                     {
-                        RemoveLastUserMessage();
+                        // CancelCurrentGeneration has already removed the user message.
                         return;
                     }
                     catch (Exception ex)
@@ -706,12 +710,12 @@ namespace VelriLia.Office.UI
                             ct.ThrowIfCancellationRequested();
                             return await RunWithAutoToolCallsAsync(userInput, _kernelOuter, ct).ConfigureAwait(false);
                         },
-                        _generationCts.Token
+                        cts.Token
                         );
                     }
-                    catch (OperationCanceledException)
+                    catch (OperationCanceledException) when (cts.IsCancellationRequested)
                     {
-                        RemoveLastUserMessage();
+                        // CancelCurrentGeneration has already removed the user message.
                         return;
                     }
                     catch (Exception ex)
@@ -735,9 +739,9 @@ namespace VelriLia.Office.UI
                          async ct =>
                          {
                              ct.ThrowIfCancellationRequested();
-                             await GetResponseFromUserAPI(userInput).ConfigureAwait(false);
+                             await GetResponseFromUserAPI(userInput, ct).ConfigureAwait(false);
                          },
-                         _generationCts.Token
+                         cts.Token
                          );
                     }
                     catch (OperationCanceledException)
@@ -767,21 +771,26 @@ namespace VelriLia.Office.UI
             }
             finally
             {
-                // 恢复界面
-                _isGenerating = false;
-                _chatControl.SetLoadingStatus(false);
-                _chatControl.SetSendButtonGeneratingMode(false);
-
-                // 清理取消上下文记录
-                _cancelledUserInput = null;
-
-                // 释放取消令牌并置空
-                try
+                // After a cancel, which has reset all this already, _generationCts is null or
+                // belongs to a newer send, and is left alone.
+                if (_generationCts == cts)
                 {
-                    _generationCts?.Dispose();
+                    // 恢复界面
+                    _isGenerating = false;
+                    _chatControl.SetLoadingStatus(false);
+                    _chatControl.SetSendButtonGeneratingMode(false);
+
+                    // 清理取消上下文记录
+                    _cancelledUserInput = null;
+
+                    // 释放取消令牌并置空
+                    try
+                    {
+                        _generationCts?.Dispose();
+                    }
+                    catch { }
+                    _generationCts = null;
                 }
-                catch { }
-                _generationCts = null;
             }
         }
 
@@ -866,7 +875,7 @@ namespace VelriLia.Office.UI
         /// <summary>
         /// 专用API流式处理
         /// </summary>
-        private async Task GetResponseFromUserAPI(string text)
+        private async Task GetResponseFromUserAPI(string text, CancellationToken cancellationToken)
         {
             // This path sends only one system and one user message built from the request data,
             // not _chatHistory, so earlier turns are not part of the request. Only the reply is
@@ -918,7 +927,7 @@ namespace VelriLia.Office.UI
 
             // response is passed by ref to Helper.ExtractChatContent on every chunk. The value it
             // holds after the stream ends is what gets stored in the history.
-            await officeAIAPI.Chat.StreamChatAsync(chatRequest, ContentReceived);
+            await officeAIAPI.Chat.StreamChatAsync(chatRequest, ContentReceived, cancellationToken);
 
             if (!string.IsNullOrEmpty(response))
             {

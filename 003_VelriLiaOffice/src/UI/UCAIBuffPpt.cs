@@ -447,7 +447,7 @@ namespace VelriLia.Office.UI
             _cacheTextBoxText = text;
             ChatUI.AddUserMessage(text);
             ChatUI.SetLoadingStatus(true);
-            _cts = new CancellationTokenSource();
+            var cts = _cts = new CancellationTokenSource();
             _isChating = true;
 
             ChatUI.SetSendButtonGeneratingMode(true);
@@ -469,8 +469,8 @@ namespace VelriLia.Office.UI
             try
             {
                 string resultString = null;
-                // The user message goes into the history before any attempt. Every cancel path has
-                // to remove it again.
+                // The user message goes into the history before any attempt. When the user cancels,
+                // StopChat removes it again.
                 lock (_chatHistoryLock)
                 {
                     ChatHistory.AddUserMessage(text);
@@ -478,15 +478,14 @@ namespace VelriLia.Office.UI
 
                 try
                 {
-                    resultString = await retryPolicy.ExecuteAsync(async (ct) =>
+                    resultString = kernel == null ? null : await retryPolicy.ExecuteAsync(async (ct) =>
                     {
                         ct.ThrowIfCancellationRequested();
                         return await RunWithAutoToolCallsAsync(text, kernel, ct).ConfigureAwait(false);
-                    }, _cts.Token);
+                    }, cts.Token);
                 }
-                catch (OperationCanceledException)
+                catch (OperationCanceledException) when (cts.IsCancellationRequested)
                 {
-                    RemoveLastUserMessageFromHistory();
                     return;
                 }
                 catch (Exception ex)
@@ -514,11 +513,10 @@ namespace VelriLia.Office.UI
                             {
                                 ct.ThrowIfCancellationRequested();
                                 return await RunWithAutoToolCallsAsync(text, backUpKernel, ct).ConfigureAwait(false);
-                            }, _cts.Token);
+                            }, cts.Token);
                     }
-                    catch (OperationCanceledException)
+                    catch (OperationCanceledException) when (cts.IsCancellationRequested)
                     {
-                        RemoveLastUserMessageFromHistory();
                         return;
                     }
                     catch (Exception ex)
@@ -530,7 +528,7 @@ namespace VelriLia.Office.UI
                 }
                 // This is the last fallback: a plain streamed answer with no tools. Only
                 // exceptions are retried here, so an empty streamed reply is not tried again.
-                // GenText takes no token, so cancellation is checked only before each attempt.
+                // GenText stops reading the stream once the token is cancelled.
                 if (string.IsNullOrEmpty(resultString))
                 {
                     try
@@ -546,8 +544,8 @@ namespace VelriLia.Office.UI
                             .ExecuteAsync(async (ct) =>
                             {
                                 ct.ThrowIfCancellationRequested();
-                                await GenText(text).ConfigureAwait(false);
-                            }, _cts.Token);
+                                await GenText(text, ct).ConfigureAwait(false);
+                            }, cts.Token);
                     }
                     catch (OperationCanceledException)
                     {
@@ -577,19 +575,23 @@ namespace VelriLia.Office.UI
             finally
             {
                 // Runs on every path, including the fallback's early return, so the button always
-                // leaves Stop mode.
-                _isChating = false;
-                ChatUI.SetLoadingStatus(false);
-                ChatUI.SetSendButtonGeneratingMode(false);
-                _cacheTextBoxText = null;
-                try
+                // leaves Stop mode. After StopChat, which has reset all this already, _cts is null
+                // or belongs to a newer send, and is left alone.
+                if (_cts == cts)
                 {
-                    _cts?.Dispose();
+                    _isChating = false;
+                    ChatUI.SetLoadingStatus(false);
+                    ChatUI.SetSendButtonGeneratingMode(false);
+                    _cacheTextBoxText = null;
+                    try
+                    {
+                        _cts?.Dispose();
+                    }
+                    catch
+                    {
+                    }
+                    _cts = null;
                 }
-                catch
-                {
-                }
-                _cts = null;
             }
         }
         /// <summary>
@@ -619,8 +621,8 @@ namespace VelriLia.Office.UI
             _cacheTextBoxText = null;
             try
             {
-                // The send handler's finally block also disposes and clears _cts, so both sides
-                // tolerate a second dispose.
+                // The send handler's finally block leaves _cts alone once this has cleared it, so
+                // a send started after this keeps its own.
                 _cts?.Dispose();
             }
             catch
@@ -685,24 +687,28 @@ namespace VelriLia.Office.UI
                 }
             }
         }
+        /// <summary>
+        /// Removes this round's assistant and tool entries, those after the last user message, so
+        /// an earlier round's reply stays.
+        /// </summary>
         private void RemoveLastAssistantMessageFromHistory()
         {
             lock (_chatHistoryLock)
             {
-                for (int i = ChatHistory.Count - 1; i >= 0; i--)
+                for (int i = ChatHistory.Count - 1; i >= 0 && ChatHistory[i].Role != AuthorRole.User; i--)
                 {
-                    if (ChatHistory[i].Role == AuthorRole.Assistant)
+                    if (ChatHistory[i].Role == AuthorRole.Assistant || ChatHistory[i].Role == AuthorRole.Tool)
                     {
                         ChatHistory.RemoveAt(i);
-                        break;
                     }
                 }
             }
         }
         /// <summary>
         /// The caller must hold _chatHistoryLock. Only User and Assistant messages are counted and
-        /// removed, oldest first, so the system prompt from the constructor always stays. Example:
-        /// 12 such messages with maxRounds 5 keeps the newest 10 and removes the first 2.
+        /// removed, oldest first, so the system prompt from the constructor always stays; the tool
+        /// results of a removed tool call go with it. Example: 12 such messages with maxRounds 5
+        /// keeps the newest 10 and removes the first 2.
         /// </summary>
         private void TrimChatHistory(int maxRounds)
         {
@@ -717,13 +723,17 @@ namespace VelriLia.Office.UI
             if (uaCount <= maxMessages) return;
             int toRemove = uaCount - maxMessages;
             int idx = 0;
-            while (idx < ChatHistory.Count && toRemove > 0)
+            while (idx < ChatHistory.Count && (toRemove > 0 || ChatHistory[idx].Role == AuthorRole.Tool))
             {
                 var role = ChatHistory[idx].Role;
                 if (role == AuthorRole.User || role == AuthorRole.Assistant)
                 {
                     ChatHistory.RemoveAt(idx);
                     toRemove--;
+                }
+                else if (role == AuthorRole.Tool)
+                {
+                    ChatHistory.RemoveAt(idx);
                 }
                 else
                 {
@@ -766,7 +776,7 @@ namespace VelriLia.Office.UI
             ChatUI.AddAssistantMessage(answer);
         }
 
-        private async Task GenText(string text)
+        private async Task GenText(string text, CancellationToken cancellationToken)
         {
             RequestData requestData = new RequestData(Static.VerNO, Static.LocalData.UserName, Static.LocalData.Token, Static.LocalData.Ip, Static.LocalData.Mac,
                 $"你现在是在PowerPoint或WPS演示中以插件的形式运行,用户问题如下：{text}", 8000, 0.6, 0.2, 0.2, 6);
@@ -814,7 +824,7 @@ namespace VelriLia.Office.UI
                 // the chunk, so after the stream ends reply holds the text that was streamed.
                 ChatUI.UpdateMessage(Helper.ExtractChatContent(res, ref reply));
 
-            });
+            }, cancellationToken);
             // Only non-empty streamed answers are recorded, under the same lock and trim rule as
             // tool-driven replies.
             if (!string.IsNullOrEmpty(reply))

@@ -368,7 +368,7 @@ namespace VelriLia.Office.UI
 
             ChatUI.AddUserMessage(userMessage);
             ChatUI.SetLoadingStatus(true);
-            generationCts = new CancellationTokenSource();
+            var cts = generationCts = new CancellationTokenSource();
             isGenerating = true;
             ChatUI.SetSendButtonGeneratingMode(true);
             // Exceptions that are CustomException, directly or as the inner exception, are not
@@ -387,7 +387,7 @@ namespace VelriLia.Office.UI
             {
                 string result = null;
                 // The user message is appended once, before any attempt. Retries and the backup
-                // kernel all reuse the same history entry, and the cancel paths remove it.
+                // kernel all reuse the same history entry, and CancelGeneration removes it.
                 lock (_historyLock) { _sessionHistory.AddUserMessage(userMessage); }
                 try
                 {
@@ -395,12 +395,11 @@ namespace VelriLia.Office.UI
                     {
                         ct.ThrowIfCancellationRequested();
                         return await RunWithAutoToolCallsAsync(userMessage, kernel, ct).ConfigureAwait(false);
-                    }, generationCts.Token);
+                    }, cts.Token);
                 }
-                catch (OperationCanceledException)
+                catch (OperationCanceledException) when (cts.IsCancellationRequested)
                 {
-                    // 取消：从历史中移除本轮用户消息，避免下一轮历史带着悬空问题
-                    RemoveLastUserMessage();
+                    // 取消：CancelGeneration 已从历史中移除本轮用户消息；超时不算取消，继续下一层
                     return;
                 }
                 catch (Exception ex)
@@ -421,11 +420,10 @@ namespace VelriLia.Office.UI
                             {
                                 ct.ThrowIfCancellationRequested();
                                 return await RunWithAutoToolCallsAsync(userMessage, kernelBackUp, ct).ConfigureAwait(false);
-                            }, generationCts.Token);
+                            }, cts.Token);
                     }
-                    catch (OperationCanceledException)
+                    catch (OperationCanceledException) when (cts.IsCancellationRequested)
                     {
-                        RemoveLastUserMessage();
                         return;
                     }
                     catch (Exception ex)
@@ -451,8 +449,8 @@ namespace VelriLia.Office.UI
                             .ExecuteAsync(async ct =>
                             {
                                 ct.ThrowIfCancellationRequested(); // 支持手动取消
-                                await WebChatAsync(userMessage).ConfigureAwait(false);
-                            }, generationCts.Token);
+                                await WebChatAsync(userMessage, ct).ConfigureAwait(false);
+                            }, cts.Token);
                     }
                     catch (OperationCanceledException)
                     {
@@ -479,14 +477,17 @@ namespace VelriLia.Office.UI
             finally
             {
                 // Runs after the early cancel returns as well. If CancelGeneration has already
-                // reset these, doing it again is harmless because generationCts is already null.
-                isGenerating = false;
-                ChatUI.SetLoadingStatus(false);
-                ChatUI.SetSendButtonGeneratingMode(false);
-                inputTextBeforeSendChatBtnClick = null;
+                // reset these, generationCts is null or belongs to a newer send, and is left alone.
+                if (generationCts == cts)
+                {
+                    isGenerating = false;
+                    ChatUI.SetLoadingStatus(false);
+                    ChatUI.SetSendButtonGeneratingMode(false);
+                    inputTextBeforeSendChatBtnClick = null;
 
-                try { generationCts?.Dispose(); } catch { }
-                generationCts = null;
+                    try { generationCts?.Dispose(); } catch { }
+                    generationCts = null;
+                }
             }
         }
         /// <summary>
@@ -540,7 +541,7 @@ namespace VelriLia.Office.UI
         /// Sends only a fixed system line and the current text, not the session history. The full
         /// reply is added to history only after the stream ends.
         /// </summary>
-        private async Task WebChatAsync(string text)
+        private async Task WebChatAsync(string text, CancellationToken cancellationToken)
         {
             var request = new ChatRequest();
             var messages = new OfficeAI.Chat.ChatMessage[]
@@ -580,7 +581,7 @@ namespace VelriLia.Office.UI
                 // fullText is passed by ref so the helper can build up the whole reply across
                 // chunks.
                 ChatUI.UpdateMessage(Helper.ExtractChatContent(result, ref fullText));
-            });
+            }, cancellationToken);
             if (!string.IsNullOrEmpty(fullText))
             {
                 lock (_historyLock)
@@ -660,16 +661,18 @@ namespace VelriLia.Office.UI
                 }
             }
         }
+        /// <summary>
+        /// 失败时只删除本轮（最后一条 user message 之后）的 assistant 与 tool 记录，之前轮次的回复保留
+        /// </summary>
         private void RemoveLastAssistantMessage()
         {
             lock (_historyLock)
             {
-                for (int i = _sessionHistory.Count - 1; i >= 0; i--)
+                for (int i = _sessionHistory.Count - 1; i >= 0 && _sessionHistory[i].Role != AuthorRole.User; i--)
                 {
-                    if (_sessionHistory[i].Role == AuthorRole.Assistant)
+                    if (_sessionHistory[i].Role == AuthorRole.Assistant || _sessionHistory[i].Role == AuthorRole.Tool)
                     {
                         _sessionHistory.RemoveAt(i);
-                        break;
                     }
                 }
             }
@@ -683,9 +686,9 @@ namespace VelriLia.Office.UI
         private void TrimSessionHistory(int keepUserTurns)
         {
             // User and Assistant entries are counted together, so keepUserTurns 5 gives a budget
-            // of 10. With 12 such entries the two oldest are removed. System and tool entries are
-            // never removed, so the opening system message always stays. The caller must hold
-            // _historyLock.
+            // of 10. With 12 such entries the two oldest are removed. System entries are never
+            // removed, so the opening system message always stays; the tool entries of a removed
+            // tool call go with it. The caller must hold _historyLock.
             int userCount = 0;
             for (int i = 0; i < _sessionHistory.Count; i++)
             {
@@ -697,9 +700,9 @@ namespace VelriLia.Office.UI
 
             int dropsLeft = userCount - budget;
 
-            // 前向扫描所需删除数：只删 User/Assistant，其它消息保留
+            // 前向扫描所需删除数：删 User/Assistant 及已删工具调用的 Tool 结果，其它消息保留
             int i2 = 0;
-            while (i2 < _sessionHistory.Count && dropsLeft > 0)
+            while (i2 < _sessionHistory.Count && (dropsLeft > 0 || _sessionHistory[i2].Role == AuthorRole.Tool))
             {
                 var role = _sessionHistory[i2].Role;
                 if (role == AuthorRole.User || role == AuthorRole.Assistant)
@@ -709,6 +712,7 @@ namespace VelriLia.Office.UI
                     _sessionHistory.RemoveAt(i2);
                     dropsLeft--;
                 }
+                else if (role == AuthorRole.Tool) { _sessionHistory.RemoveAt(i2); }
                 else { i2++; }
             }
         }

@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.IO.Compression;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -50,20 +48,6 @@ namespace VelriLia.Common.Utils
             var des = DES.Create();
             des.Key = des.IV = Encoding.ASCII.GetBytes((key ?? DefaultDesKey).PadRight(8).Substring(0, 8));
             return des;
-        }
-
-        /// <summary>The UTF-8 text, gzip-compressed, as Base64.</summary>
-        public static string ZipString(string text)
-        {
-            var bytes = Encoding.UTF8.GetBytes(text);
-            using (var output = new MemoryStream())
-            {
-                using (var gzip = new GZipStream(output, CompressionMode.Compress))
-                {
-                    gzip.Write(bytes, 0, bytes.Length);
-                }
-                return Convert.ToBase64String(output.ToArray());
-            }
         }
     }
 }
