@@ -85,6 +85,8 @@ namespace Microsoft.Office.Interop.PowerPoint
         Shapes Shapes { get; }
 
         ShapeRange Background { get; }
+
+        MsoTriState FollowMasterBackground { get; set; }
     }
 
     [ComImport, Guid("8f91b1bf-3fca-415d-8c0b-e922e4aec816")]

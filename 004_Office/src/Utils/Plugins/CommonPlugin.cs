@@ -668,9 +668,6 @@ namespace Office.Utils.Plugins
                             Url = tempPath
                         };
                         _ui.AddAssistantMessage(chat);
-                        // The loading indicator is cleared here on success and in the
-                        // custom-endpoint branch.
-                        _ui.SetLoadingStatus(false);
                         result = true;
                     }
                 }
@@ -678,6 +675,9 @@ namespace Office.Utils.Plugins
                 {
                     CommonUtils.LogError(ex.Message, "词语解释卡片-" + word);
                 }
+                // The loading indicator is cleared here on every path, and in the custom-endpoint
+                // branch.
+                _ui.SetLoadingStatus(false);
             }
             else
             {
@@ -696,12 +696,12 @@ namespace Office.Utils.Plugins
             {
                 try
                 {
-                    // Split on CRLF, '&', ';' and the full-width '；'. A bare "\n" is not a
-                    // separator. Except both drops the empty entries and removes duplicates,
+                    // Split on CRLF, a bare "\n", '&', ';' and the full-width '；'. Except both
+                    // drops the empty entries and removes duplicates,
                     // keeping first-seen order. For example, "A;B；A\r\n" splits to
                     // ["A","B","A",""] and becomes ["A","B"], which is sent as a JSON array
                     // string.
-                    List<string> ossList = adsJson.Split(new[] { "\r\n", "&", ";", "；" }, StringSplitOptions.None).ToList();
+                    List<string> ossList = adsJson.Split(new[] { "\r\n", "\n", "&", ";", "；" }, StringSplitOptions.None).ToList();
                     List<string> blcList = new List<string> { "" };
                     // The JSON array of distinct, non-empty addresses becomes the prompt of the
                     // hosted request.
@@ -725,7 +725,6 @@ namespace Office.Utils.Plugins
                             Url = tempPath
                         };
                         _ui.AddAssistantMessage(chat);
-                        _ui.SetLoadingStatus(false);
                         result = true;
                     }
                 }
@@ -733,6 +732,7 @@ namespace Office.Utils.Plugins
                 {
                     CommonUtils.LogError(ex.Message, "地图标记-" + adsJson);
                 }
+                _ui.SetLoadingStatus(false);
             }
             else
             {
@@ -758,16 +758,17 @@ namespace Office.Utils.Plugins
                     var resultStr = "|完整地址|\r\n" + "|:--:|\r\n";
                     // Same separators as ViewMap. Except also collapses repeated addresses, so
                     // each distinct address is looked up once and yields at most one row.
-                    var adds = (address.Split(new[] { "\r\n", "&", ";", "；" }, StringSplitOptions.None)).ToList();
+                    var adds = (address.Split(new[] { "\r\n", "\n", "&", ";", "；" }, StringSplitOptions.None)).ToList();
                     List<string> blcList = new List<string> { "" };
                     adds = adds.Except(blcList).ToList();
                     if (adds.Count > 0)
                     {
                         foreach (var add in adds)
                         {
-                            // The keyword is substituted into the query string, and "count":1 asks
-                            // for a single result. That is why only Pois[0] is read below.
-                            string url = "http://api.tianditu.gov.cn/v2/search?postStr={\"keyWord\":\"{prompt}\",\"level\":5,\"mapBound\":\"-180,-90,180,90\",\"queryType\":1,\"start\":0,\"count\":1}&type=query&tk=YOUR_TIANDITU_KEY".Replace("{prompt}", add);
+                            // The keyword is substituted into the query string as an escaped JSON
+                            // string, and "count":1 asks for a single result. That is why only
+                            // Pois[0] is read below.
+                            string url = "http://api.tianditu.gov.cn/v2/search?postStr={\"keyWord\":{prompt},\"level\":5,\"mapBound\":\"-180,-90,180,90\",\"queryType\":1,\"start\":0,\"count\":1}&type=query&tk=YOUR_TIANDITU_KEY".Replace("{prompt}", Uri.EscapeDataString(JsonConvert.ToString(add)));
                             // Each lookup is waited on before the next starts. Addresses are
                             // therefore queried one at a time, and rows follow input order.
                             var content = HttpHelper.GetAsync(url, 3).Result;

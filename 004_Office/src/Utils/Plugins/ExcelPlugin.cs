@@ -139,6 +139,7 @@ namespace Office.Utils.Plugins
                     for (int j = 1; j <= columns.Count; j++)
                     {
                         string value = (range.Cells[i, j] as Range).Text;
+                        if (value.IndexOfAny(new[] { ',', '"', '\r', '\n' }) >= 0) value = "\"" + value.Replace("\"", "\"\"") + "\"";
                         sb.Append(value);
                         if (j < columns.Count)
                         {
@@ -492,7 +493,7 @@ namespace Office.Utils.Plugins
                 });
             }
 
-            if (!string.IsNullOrEmpty(data) && data.EndsWith("End Sub"))
+            if (!string.IsNullOrEmpty(data) && data.TrimEnd().EndsWith("End Sub"))
             {
                 try
                 {
@@ -502,10 +503,10 @@ namespace Office.Utils.Plugins
                         Workbook wb = appL.ActiveWorkbook;
                         Microsoft.Vbe.Interop.VBComponent jsonModule = wb.VBProject.VBComponents.Add(Microsoft.Vbe.Interop.vbext_ComponentType.vbext_ct_StdModule);
                         jsonModule.CodeModule.AddFromString(data);
-                        success = true;
                         try
                         {
                             appL.Run(r);
+                            success = true;
                         }
                         catch { }
                         finally 
@@ -911,7 +912,7 @@ namespace Office.Utils.Plugins
             }
 
             var knownColor = System.Drawing.Color.FromName(trimmed);
-            if (knownColor.IsKnownColor || knownColor.IsSystemColor || knownColor.IsNamedColor)
+            if (knownColor.IsKnownColor || knownColor.IsSystemColor)
             {
                 return System.Drawing.ColorTranslator.ToOle(knownColor);
             }

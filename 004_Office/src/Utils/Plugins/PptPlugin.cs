@@ -136,8 +136,8 @@ namespace Office.Utils.Plugins
                     text = text1;
                 }
 
-                // An empty reply produces no SmartArt and no chat message, yet the method still
-                // returns true.
+                // An empty reply produces no SmartArt and no chat message, and the method returns
+                // false.
                 if (!string.IsNullOrEmpty(text))
                 {
                     try
@@ -149,7 +149,7 @@ namespace Office.Utils.Plugins
                         {
                             int top = 5;
                             // Throws if the view has no slide or the slide has no shapes. The
-                            // inner catch only logs this, so the method still reports success.
+                            // inner catch logs this, and the method reports failure.
                             Slide slide = _pptApp.ActiveWindow.View.Slide as Slide;
 
                             var shape = slide.Shapes[1];
@@ -188,14 +188,13 @@ namespace Office.Utils.Plugins
                             Html = text,
                         };
                         _chatUI.AddAssistantMessage(chatMessage);
+                        bSuccess = true;
                     }
                     catch (Exception e)
                     {
                         CommonUtils.LogError(e.Message, "生成思维导图-SmartArt");
                     }
                 }
-
-                bSuccess = true;
             }
             catch (Exception ex)
             {
@@ -249,9 +248,9 @@ namespace Office.Utils.Plugins
                 try
                 {
                     Selection selection = _pptApp.ActiveWindow.Selection;
-                    var t = selection.TextRange;
                     if (selection.Type == PpSelectionType.ppSelectionText)
                     {
+                        var t = selection.TextRange;
                         if (!string.IsNullOrEmpty(selection.TextRange2.Text))
                         {
                             selectedText = selection.TextRange2.Text;
@@ -609,6 +608,7 @@ namespace Office.Utils.Plugins
                         if (pres == null) return false;
                         foreach (Slide slide in pres.Slides)
                         {
+                            slide.FollowMasterBackground = Microsoft.Office.Core.MsoTriState.msoFalse;
                             slide.Background.Fill.ForeColor.RGB = colorValue;
                         }
                     }
@@ -616,6 +616,7 @@ namespace Office.Utils.Plugins
                     {
                         Slide slide = _pptApp.ActiveWindow.View.Slide as Slide;
                         if (slide == null) return false;
+                        slide.FollowMasterBackground = Microsoft.Office.Core.MsoTriState.msoFalse;
                         slide.Background.Fill.ForeColor.RGB = colorValue;
                     }
 

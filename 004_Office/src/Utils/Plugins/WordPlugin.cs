@@ -32,7 +32,7 @@ namespace Office.Utils.Plugins
         /// </summary>
         private static string[] chinesePunctuation = new[]
         {
-            "，", "。", "！", "？", "；", "：", "“", "”", "‘", "’", "（", "）", "【", "】", "《", "》", "……", "——", "—", "·", "、"
+            "，", "……", "。", "！", "？", "；", "：", "“", "”", "‘", "’", "（", "）", "【", "】", "《", "》", "——", "—", "·", "、"
         };
 
         /// <summary>
@@ -42,7 +42,7 @@ namespace Office.Utils.Plugins
         /// </summary>
         private static string[] englishPunctuation = new[]
         {
-            ",", ".", "!", "?", ";", ":", "\"", "\"", "'", "'", "(", ")", "[", "]", "<", ">", "...", "-", "-", ".", ","
+            ",", "...", ".", "!", "?", ";", ":", "\"", "\"", "'", "'", "(", ")", "[", "]", "<", ">", "-", "-", ".", ","
         };
 
         private readonly Word.Application _wordApp;
@@ -143,11 +143,12 @@ namespace Office.Utils.Plugins
             catch(Exception ex)
             {
                 CommonUtils.LogError(ex.Message, nameof(WrapActionAsOneRecord));
+                throw;
             }
             finally
             {
                 // Ending the record in finally keeps it closed even when the action throws. Errors
-                // are logged and not rethrown, so callers cannot tell failure from success.
+                // are logged and rethrown, so callers can tell failure from success.
                 undoRecord?.EndCustomRecord();
             }
         }
@@ -164,7 +165,7 @@ namespace Office.Utils.Plugins
             // True when the text contains any character of the class, which includes the
             // full-width space and the ASCII space. Null gives false. Callers pass one-character
             // ranges, so it tests a single character.
-            return Regex.IsMatch(text, @"[　| ]");
+            return Regex.IsMatch(text, @"[　 ]");
         }
 
         /// <summary>
@@ -274,8 +275,8 @@ namespace Office.Utils.Plugins
                         selectionText = _wordApp.Application?.Selection?.Text;
                         if(selectionText.Length <= 1)
                         {
-                            // Thrown only to reach the catch below, where it is logged. The caller
-                            // then receives whatever text was read, possibly null.
+                            // Logged by the catch below and rethrown, so the caller gets the
+                            // prompt instead of empty text.
                             throw new CustomException("请在Word文档中框选文本或智能体对话框中输入内容");
                         }
                 }
@@ -290,6 +291,7 @@ namespace Office.Utils.Plugins
                         return "没有获取到任何文本";
                     }
                     CommonUtils.LogError(e.Message, "获取Word选中文本");
+                    if (e is CustomException) throw;
                 }
 
                 return selectionText;
@@ -369,6 +371,8 @@ namespace Office.Utils.Plugins
                             var root = smartArt.Nodes.Add();
                             root.TextFrame2.TextRange.Text = themes.ThemeName;
                             GenerateSmartArtMindMap(themes, root);
+                            // Set only once drawn: an empty msg or a drawing error leaves false.
+                            res = true;
                         }
                         catch(Exception ex)
                         {
@@ -381,9 +385,6 @@ namespace Office.Utils.Plugins
                         }
                     });
                 }
-                // res becomes true once the request returned, even when msg is empty or drawing
-                // fails, because drawing errors are caught and logged inside the UI call.
-                res = true;
             }
             catch (Exception ex)
             {
@@ -507,7 +508,8 @@ namespace Office.Utils.Plugins
                             document.ActiveWindow.View.DisplayBackgrounds = true;
                         }
 
-                        document.Background.Fill.ForeColor.RGB = color;
+                        // RGB → BGR for Word
+                        document.Background.Fill.ForeColor.RGB = ((color & 0xFF) << 16) | (color & 0xFF00) | ((color >> 16) & 0xFF);
                         document.Background.Fill.Visible = Microsoft.Office.Core.MsoTriState.msoTrue;
                         document.Background.Fill.Solid();
                     }
@@ -657,18 +659,18 @@ namespace Office.Utils.Plugins
                 // "样式" is removed so "公文样式" matches a library named "公文". The first library whose
                 // name is contained in the request wins.
                 styleName = styleName.Replace("样式",string.Empty);
-                var result = $"已按【{styleName}】样式完成排版，样式可在菜单【快捷排版】分组的【样式设置】中定义";
                 var styleManager = new WordStyleManager();
                 var styleLibs = styleManager.GetStyleConfig();
                 var target = styleLibs.Where(l => styleName.Contains(l.LibName)).FirstOrDefault();
                 //如果未找到匹配项使用默认的 自定义 样式风格解决排版失效问题
                 if(target is null)
                 {
-                    // Falls back to the "自定义" library. If that is missing too, nothing is applied,
-                    // but the same success text is returned.
+                    // Falls back to the "自定义" library, and the text names it. If that is missing
+                    // too, nothing is applied, but the same success text is returned.
                     styleName = "自定义";
                     target = styleLibs.Where(l => styleName.Contains(l.LibName)).FirstOrDefault();
                 }
+                var result = $"已按【{styleName}】样式完成排版，样式可在菜单【快捷排版】分组的【样式设置】中定义";
                 if (target is not null)
                 {
                     styleManager.ApplyStyleLibraryToDocument(_wordApp.Application, target);
@@ -1353,7 +1355,7 @@ namespace Office.Utils.Plugins
                         ref objFormat, ref objReplaceWith, ref objReplace, ref objMatchKashida, ref objMatchDiacritics,
                         ref objMatchAlefHamza, ref objMatchControl);
 
-                    return $"已将 {count} 处「{findText}」替换为「{replaceWith}」";
+                    return $"已将 {(replaceAll ? count : Math.Min(count, 1))} 处「{findText}」替换为「{replaceWith}」";
                 }
                 catch (Exception ex)
                 {
