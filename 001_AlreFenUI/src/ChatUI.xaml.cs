@@ -772,19 +772,20 @@ namespace AlreFen.UI
                 }
 
                 var source = (BitmapSource)image.Source;
-                System.Drawing.Bitmap bitmap;
                 using (var stream = new MemoryStream())
                 {
                     var encoder = new BmpBitmapEncoder();
                     encoder.Frames.Add(BitmapFrame.Create(source));
                     encoder.Save(stream);
-                    bitmap = new System.Drawing.Bitmap(stream);
+                    // The bitmap reads from the stream, so it is saved before the stream closes.
+                    using (var bitmap = new System.Drawing.Bitmap(stream))
+                    {
+                        // The file name resolves to ten-thousandths of a second. A second save
+                        // with the same name overwrites the first.
+                        ret = Path.Combine(Path.GetTempPath(), DateTime.Now.ToString("yyyyMMddHHmmssffff") + ".jpg");
+                        bitmap.Save(ret);
+                    }
                 }
-
-                // The file name resolves to ten-thousandths of a second. A second save with the
-                // same name overwrites the first.
-                ret = Path.Combine(Path.GetTempPath(), DateTime.Now.ToString("yyyyMMddHHmmssffff") + ".jpg");
-                bitmap.Save(ret);
             }
             catch (Exception)
             {
@@ -888,8 +889,8 @@ namespace AlreFen.UI
             try
             {
 
-                // The input is lowercased before matching, while Contains compares names as
-                // stored, ordinal and case-sensitive.
+                // The input is lowercased before matching, and the names are lowercased where they
+                // are compared with it.
                 string input = ((HandyControl.Controls.TextBox)InputChatText).Text.ToLower();
                 if (!string.IsNullOrEmpty(input))
                 {
@@ -915,7 +916,7 @@ namespace AlreFen.UI
                         }
                         //正则匹配输入框文字
                         // 如果输入cmd完整，则跳过
-                        else if (acts.Count == 1 && input.EndsWith(acts[0].Actor))
+                        else if (acts.Count == 1 && input.EndsWith(acts[0].Actor.ToLower()))
                         {
                             // If the only suggestion is one the input already ends with, the
                             // command counts as complete and the box closes.
@@ -952,7 +953,7 @@ namespace AlreFen.UI
                         }
                         //正则匹配输入框文字
                         // 如果输入cmd完整，则跳过
-                        else if (KHCmds.Count == 1 && input.EndsWith(KHCmds[0].ProjectName))
+                        else if (KHCmds.Count == 1 && input.EndsWith(KHCmds[0].ProjectName.ToLower()))
                         {
                             KHubBox.Visibility = Visibility.Collapsed;
                             CommandBox_Visibility();
@@ -997,7 +998,7 @@ namespace AlreFen.UI
 
             // Contains("") is true, so a bare "/" lists every command. A null Actor throws, and
             // TextChanged's catch then closes both boxes.
-            ret = this._cmds.Where(p => (p.Actor.Contains(input))).ToList();
+            ret = this._cmds.Where(p => (p.Actor.ToLower().Contains(input))).ToList();
             if (ret.Count > 0)
             {
                 return ret;
@@ -1011,7 +1012,7 @@ namespace AlreFen.UI
         {
             List<ApplicationData> ret = new List<ApplicationData>();
 
-            ret = this._kHubs.Where(p => (p.ProjectName.Contains(input))).ToList();
+            ret = this._kHubs.Where(p => (p.ProjectName.ToLower().Contains(input))).ToList();
             if (ret.Count > 0)
             {
                 return ret;
@@ -1535,7 +1536,7 @@ namespace AlreFen.UI
 
         private async void SaveImagesBtn_Click(object sender, RoutedEventArgs e)
         {
-            if (OnExportBtnClick == null)
+            if (OnExportWebViewBtnClick == null)
             {
                 return;
             }
@@ -1573,12 +1574,13 @@ namespace AlreFen.UI
             {
                 folderDialog.ShowDialog();
                 // A cancelled dialog leaves SelectedPath empty, so nothing is copied. Copy
-                // failures are skipped, and the success message still shows.
+                // failures are skipped, and then a failure message replaces the success one.
                 if (string.IsNullOrEmpty(folderDialog.SelectedPath))
                 {
                     return;
                 }
 
+                bool copied = true;
                 foreach (var sourcePath in imageList)
                 {
                     try
@@ -1595,10 +1597,11 @@ namespace AlreFen.UI
                     catch (Exception)
                     {
                         // 忽略单个文件复制失败，继续处理其他文件
+                        copied = false;
                     }
                 }
 
-                MessageBox.Show("保存成功");
+                MessageBox.Show(copied ? "保存成功" : "保存失败");
             }
         }
 
@@ -1748,11 +1751,11 @@ namespace AlreFen.UI
                     }
 
                     //清除@
-                    InputChatText.Text = ((TextBox)InputChatText).Text.Substring(0, ((TextBox)InputChatText).Text.Length - 1);
+                    InputChatText.Text = ((TextBox)InputChatText).Text.Substring(0, ((TextBox)InputChatText).Text.Length - ((string)KHubBoxListBox.Tag).Length);
 
-                    // The line above cut only the final character, which is the "@" when it was
-                    // typed last. On empty input that Substring throws, the catch swallows it, and
-                    // the box stays open.
+                    // The line above cuts as many final characters as the matched "@" text kept in
+                    // Tag, which is that text when it was typed last. On shorter input that
+                    // Substring throws, the catch swallows it, and the box stays open.
                     FocusChatTextBox();
                     KHubBox.Visibility = Visibility.Collapsed;
                 }

@@ -82,6 +82,17 @@ namespace AlreFen.UI
                 // Exceptions are swallowed because this async void handler has no caller to
                 // observe them.
                 await DisposeWebViewForHostAsync().ConfigureAwait(continueOnCapturedContext: true);
+
+                // The handlers the disposal detached are attached again, so the next Loaded
+                // creates a new browser and the next Unloaded disposes it.
+                lock (this.stateLock)
+                {
+                    this.isDisposed = false;
+                }
+
+                base.Loaded += OnInitializeRequested;
+                base.Unloaded += OnCleanUpRequested;
+                IsVisibleChanged += OnVisibilityChanged;
             }
             catch
             {
@@ -90,8 +101,8 @@ namespace AlreFen.UI
 
         private void OnInitializeRequested(object sender, RoutedEventArgs args)
         {
-            // This handler runs only for the first Loaded. Later creation comes from visibility or
-            // content changes.
+            // This handler runs for the first Loaded and for the first Loaded after each Unloaded.
+            // Other creation comes from visibility or content changes.
             base.Loaded -= OnInitializeRequested;
             RequestBrowserInitialization();
         }
@@ -153,8 +164,8 @@ namespace AlreFen.UI
             {
                 lock (this.stateLock)
                 {
-                    // isDisposed is never cleared, so later calls return here and the handlers
-                    // stay detached.
+                    // Only an Unloaded clears isDisposed, so after a host's disposal later calls
+                    // return here and the handlers stay detached.
                     if (this.isDisposed)
                     {
                         return;
@@ -408,12 +419,12 @@ namespace AlreFen.UI
                 return;
             }
 
-            // Non-empty HtmlContent takes precedence, even when UrlContent is also set.
-            if (!string.IsNullOrEmpty(this.HtmlContent))
+            // Non-blank HtmlContent takes precedence, even when UrlContent is also set.
+            if (!string.IsNullOrWhiteSpace(this.HtmlContent))
             {
                 this.browser.NavigateToString(this.HtmlContent);
             }
-            else if (!string.IsNullOrEmpty(this.UrlContent))
+            else if (!string.IsNullOrWhiteSpace(this.UrlContent))
             {
                 this.browser.CoreWebView2.Navigate(this.UrlContent);
             }
