@@ -565,9 +565,9 @@ namespace AlreFen.UI
         private void btnChatStop_Click(object sender, RoutedEventArgs e)
         {
             var grid= Utils.FindParentElement<Grid>((Button)sender);
-            if(grid.DataContext is ChatMessageViewModel cahtItem)
+            if(grid.DataContext is ChatMessageViewModel chatItem)
             {
-                cahtItem.Intact=false;
+                chatItem.Intact=false;
             }
             FocusChatTextBox();
             SetLoadingStatus(false);
@@ -577,11 +577,11 @@ namespace AlreFen.UI
         private void btnChatReconfirm_Click(object sender, RoutedEventArgs e)
         {
             var grid = Utils.FindParentElement<Grid>((Button)sender);
-            if (grid.DataContext is ChatMessageViewModel cahtItem)
+            if (grid.DataContext is ChatMessageViewModel chatItem)
             {
-                InputChatText.Text = cahtItem.ChatText;
-                cahtItem.Intact=false;
-                int start = cahtItem.MessageListItemViewModel.Idx;
+                InputChatText.Text = chatItem.ChatText;
+                chatItem.Intact=false;
+                int start = chatItem.MessageListItemViewModel.Idx;
                 // Same range rule as regeneration: this item and everything after it are removed.
                 int count = _chatMessages.Count - start;
                 MessageListItemViewModel.RemoveRange(_chatMessages, start, count);
@@ -897,13 +897,13 @@ namespace AlreFen.UI
                     //匹配字母和汉子
                     var regx = "^\\/([\\u4e00-\\u9fa5a-zA-Z]*)$";
                     //匹配 /后的词
-                    var math = Regex.Match(input, regx);
+                    var match = Regex.Match(input, regx);
                     // The whole input must be "/" followed only by letters or CJK ideographs. For
                     // example, "/tr" gives the word "tr". "/tr x" or "a /tr" do not match, and the
                     // box is left as it was.
-                    if (math.Success)
+                    if (match.Success)
                     {
-                        string word = math.Groups[1].Value;
+                        string word = match.Groups[1].Value;
 
                         // The result is never empty while _cmds has items, because no match falls
                         // back to the full list.
@@ -926,7 +926,7 @@ namespace AlreFen.UI
                         else if (acts.Any())
                         {
                             // Tag keeps the matched text, such as "/tr".
-                            autoCompleteListBox.Tag = math.Value;
+                            autoCompleteListBox.Tag = match.Value;
                             autoCompleteListBox.ItemsSource = acts;
                             CommandBox.Visibility = Visibility.Visible;
                             CommandBox_Visibility();
