@@ -285,20 +285,20 @@ namespace AlreFen.UI
         {
             try
             {
-                var aInKHubVisibility = true;
+                var showWebViews = true;
 
                 if (this.CommandBox != null && this.CommandBox.Visibility == Visibility.Visible)
                 {
-                    aInKHubVisibility = false;
+                    showWebViews = false;
                 } else if (this.KHubBox != null && this.KHubBox.Visibility == Visibility.Visible)
                 {
-                    aInKHubVisibility = false;
+                    showWebViews = false;
 
                 }
 
                 // Web controls are shown only while neither suggestion box is open. Both boxes sit
                 // over the bottom of the message list.
-                SwitchChatWebViewsVisibility(aInKHubVisibility);
+                SwitchChatWebViewsVisibility(showWebViews);
             }
             catch
             {
@@ -431,8 +431,8 @@ namespace AlreFen.UI
                     e.Handled = true;
                     //默认选中第一个
                     autoCompleteListBox.SelectedIndex = 0;
-                    string pctActor = (autoCompleteListBox?.SelectedValue as PromptTemp)?.Prompt;
-                    ExecActorText(pctActor);
+                    string prompt = (autoCompleteListBox?.SelectedValue as PromptTemp)?.Prompt;
+                    ExecActorText(prompt);
 
                 }
             }
@@ -440,16 +440,16 @@ namespace AlreFen.UI
 
         }
 
-        private void ExecActorText(string actor)
+        private void ExecActorText(string prompt)
         {
-            if (!string.IsNullOrEmpty(actor))
+            if (!string.IsNullOrEmpty(prompt))
             {
 
-                InputChatText.Text = actor;
+                InputChatText.Text = prompt;
                 FocusChatTextBox();
             }
 
-            // The box closes even when actor is empty, and the input is then left unchanged.
+            // The box closes even when prompt is empty, and the input is then left unchanged.
             CommandBox.Visibility = Visibility.Collapsed;
             CommandBox_Visibility();
         }
@@ -466,8 +466,8 @@ namespace AlreFen.UI
             var listBoxItem = ItemsControl.ContainerFromElement(sender as ListBox, e.OriginalSource as DependencyObject) as ListBoxItem;
             if (listBoxItem != null)
             {
-                string actor = (listBoxItem?.Content as PromptTemp)?.Prompt;
-                ExecActorText(actor);
+                string prompt = (listBoxItem?.Content as PromptTemp)?.Prompt;
+                ExecActorText(prompt);
 
             }
         }
@@ -823,8 +823,8 @@ namespace AlreFen.UI
                 }
 
                 // Takes the first MarkdownScrollViewer inside the item.
-                var webControl = Utils.FindVisualChild<MdXaml.MarkdownScrollViewer>(parentElement);
-                if (webControl == null)
+                var markdownViewer = Utils.FindVisualChild<MdXaml.MarkdownScrollViewer>(parentElement);
+                if (markdownViewer == null)
                 {
                     return ret;
                 }
@@ -833,10 +833,10 @@ namespace AlreFen.UI
                 // nothing.
                 Clipboard.Clear();
                 //如果是显示web
-                if (webControl.Visibility == Visibility.Visible)
+                if (markdownViewer.Visibility == Visibility.Visible)
                 {
                     //调用MdXaml.MarkdownScrollViewer的copy事件
-                    webControl.Focus();
+                    markdownViewer.Focus();
                     // SendKeys goes to whichever control has keyboard focus, which is why Focus
                     // comes first. The 100 ms sleep blocks the UI thread. The method returns true
                     // once the keys are sent, whether or not text reached the clipboard.
@@ -1041,14 +1041,14 @@ namespace AlreFen.UI
         {
             try
             {
-                var preHumanAreaItem = _chatMessages.LastOrDefault( p => p.Role == RoleType.User);
-                if (preHumanAreaItem != null)
+                var lastUserItem = _chatMessages.LastOrDefault( p => p.Role == RoleType.User);
+                if (lastUserItem != null)
                 {
-                    InputChatText.Text = preHumanAreaItem.RoleChatData.ChatText;
+                    InputChatText.Text = lastUserItem.RoleChatData.ChatText;
                     // Example: with five items and the last user message at Idx 3, count is 2, so
                     // items 3 and 4 are removed. The question goes back into the input box to be
                     // sent again.
-                    int start = preHumanAreaItem.Idx;
+                    int start = lastUserItem.Idx;
                     int count = _chatMessages.Count - start;
                     MessageListItemViewModel.RemoveRange(_chatMessages, start, count);
                     FocusChatTextBox();
@@ -1095,12 +1095,12 @@ namespace AlreFen.UI
         {
             try
             {
-                DependencyObject webBrowserChat = sender as DependencyObject;
-                if (webBrowserChat == null)
+                DependencyObject sourceElement = sender as DependencyObject;
+                if (sourceElement == null)
                 {
                     return;
                 }
-                var listbox = Utils.FindParentElement<ListBox>( webBrowserChat);
+                var listbox = Utils.FindParentElement<ListBox>( sourceElement);
                 if (listbox == null)
                 {
                     return;
@@ -1108,7 +1108,7 @@ namespace AlreFen.UI
 
                 // The viewer around the source is tried first. The list scrolls only when that
                 // viewer cannot move further in the wheel direction.
-                var myScrollViewer = GetTargetScrollViewer(webBrowserChat, listbox);
+                var myScrollViewer = GetTargetScrollViewer(sourceElement, listbox);
                 var listboxScrollViewer = GetScrollViewer(listbox);
 
                 if (TryScrollWithLatestData(myScrollViewer, e.Delta))
@@ -1525,10 +1525,10 @@ namespace AlreFen.UI
             var chatItem = button.DataContext as ChatMessageViewModel;
             if (chatItem != null)
             {
-                var path = chatItem.ImageList;
-                if(path != null&& path.Count>0)
+                var imagePaths = chatItem.ImageList;
+                if(imagePaths != null&& imagePaths.Count>0)
                 {
-                    OnExportImagesBtnClick?.Invoke(this, new ExportImagesEventArgs { ImagePathList= path });
+                    OnExportImagesBtnClick?.Invoke(this, new ExportImagesEventArgs { ImagePathList= imagePaths });
                 }
             }
 
@@ -1629,16 +1629,16 @@ namespace AlreFen.UI
                         if (chatItems != null && chatItems.Count() > 0 && chatItems.Last()?.Idx == _chatMessages.Count - 1)
                         {
                             //修改最后一条消息
-                            var firstItem = chatItems.Last();
+                            var lastItem = chatItems.Last();
                             // Chunks are appended, so each call must pass only the new text, not
                             // the whole reply so far.
-                            firstItem.RoleChatData.ChatText = firstItem.RoleChatData.ChatText +chatText;
-                            firstItem.RoleChatData.Intact = true;
+                            lastItem.RoleChatData.ChatText = lastItem.RoleChatData.ChatText +chatText;
+                            lastItem.RoleChatData.Intact = true;
                             // The reasoning expander collapses once answer text arrives. An empty
                             // chunk leaves it as it is.
-                            if (!string.IsNullOrEmpty(chatText) && !string.IsNullOrEmpty(firstItem.RoleChatData.ThinkingText))
+                            if (!string.IsNullOrEmpty(chatText) && !string.IsNullOrEmpty(lastItem.RoleChatData.ThinkingText))
                             {
-                                firstItem.RoleChatData.IsThinkingExpanded = false;
+                                lastItem.RoleChatData.IsThinkingExpanded = false;
                             }
 
                             ScrollToBottom(ChatMessageListBox);
@@ -1683,11 +1683,11 @@ namespace AlreFen.UI
                         var chatItems = _chatMessages.Where(p => p.Role == RoleType.Assistant);
                         if (chatItems != null && chatItems.Count() > 0 && chatItems.Last()?.Idx == _chatMessages.Count - 1)
                         {
-                            var firstItem = chatItems.Last();
-                            firstItem.RoleChatData.ThinkingText = firstItem.RoleChatData.ThinkingText + thinkingText;
+                            var lastItem = chatItems.Last();
+                            lastItem.RoleChatData.ThinkingText = lastItem.RoleChatData.ThinkingText + thinkingText;
                             // The expander stays open while reasoning streams; UpdateMessage
                             // collapses it once answer text starts.
-                            firstItem.RoleChatData.IsThinkingExpanded = true;
+                            lastItem.RoleChatData.IsThinkingExpanded = true;
                             ScrollToBottom(ChatMessageListBox);
                         }
                         else

@@ -32,7 +32,7 @@ namespace AlreFen.UI
 
         private bool isInitiated;
 
-        private bool isErrorHandled;
+        private bool areCoreEventsHooked;
 
         private bool hasAttachedInitCompleted;
 
@@ -206,7 +206,7 @@ namespace AlreFen.UI
                 // These flags are reset so a new browser would be initialized and hooked from
                 // scratch.
                 this.isInitiated = false;
-                this.isErrorHandled = false;
+                this.areCoreEventsHooked = false;
                 this.hasAttachedInitCompleted = false;
             }
             catch
@@ -216,7 +216,7 @@ namespace AlreFen.UI
 
         private void UnhookCoreWebView2Events()
         {
-            if (!this.isErrorHandled || this.browser?.CoreWebView2 is null)
+            if (!this.areCoreEventsHooked || this.browser?.CoreWebView2 is null)
             {
                 return;
             }
@@ -224,7 +224,7 @@ namespace AlreFen.UI
             CoreWebView2 coreWebView = this.browser.CoreWebView2;
             coreWebView.ContextMenuRequested -= OnContextMenuRequested;
             coreWebView.NewWindowRequested -= this.OnNewWindowRequested;
-            this.isErrorHandled = false;
+            this.areCoreEventsHooked = false;
         }
 
         private static void OnContextMenuRequested(object sender, CoreWebView2ContextMenuRequestedEventArgs args)
@@ -400,12 +400,12 @@ namespace AlreFen.UI
 
         private void HookCoreWebView2Events()
         {
-            if (this.isErrorHandled || this.browser?.CoreWebView2 is null)
+            if (this.areCoreEventsHooked || this.browser?.CoreWebView2 is null)
             {
                 return;
             }
 
-            this.isErrorHandled = true;
+            this.areCoreEventsHooked = true;
 
             CoreWebView2 coreWebView = this.browser.CoreWebView2;
             coreWebView.ContextMenuRequested += OnContextMenuRequested;
