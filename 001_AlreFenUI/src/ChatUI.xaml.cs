@@ -387,7 +387,7 @@ namespace AlreFen.UI
             {
                 // The caret moves to the end so typing continues after any inserted prompt.
                 InputChatText.Focus();
-                ((HandyControl.Controls.TextBox)InputChatText).CaretIndex = ((HandyControl.Controls.TextBox)InputChatText).Text.Length;
+                InputChatText.CaretIndex = InputChatText.Text.Length;
             }
             catch (Exception ex)
             {
@@ -891,7 +891,7 @@ namespace AlreFen.UI
 
                 // The input is lowercased before matching, and the names are lowercased where they
                 // are compared with it.
-                string input = ((HandyControl.Controls.TextBox)InputChatText).Text.ToLower();
+                string input = InputChatText.Text.ToLower();
                 if (!string.IsNullOrEmpty(input))
                 {
                     //匹配字母和汉子
@@ -1751,7 +1751,7 @@ namespace AlreFen.UI
                     }
 
                     //清除@
-                    InputChatText.Text = ((TextBox)InputChatText).Text.Substring(0, ((TextBox)InputChatText).Text.Length - ((string)KHubBoxListBox.Tag).Length);
+                    InputChatText.Text = InputChatText.Text.Substring(0, InputChatText.Text.Length - ((string)KHubBoxListBox.Tag).Length);
 
                     // The line above cuts as many final characters as the matched "@" text kept in
                     // Tag, which is that text when it was typed last. On shorter input that

@@ -64,7 +64,7 @@ namespace AlreFen.UI
         {
             dummyContent = new Border
             {
-                Background = (Brush)Brushes.Transparent,
+                Background = Brushes.Transparent,
                 HorizontalAlignment = WpfHorizontalAlignment.Stretch,
                 VerticalAlignment = WpfVerticalAlignment.Stretch
             };
