@@ -423,8 +423,7 @@ namespace AlreFen.UI
             //如果是命令提示，则件tab键改成输入命令
             else if (e.Key == Key.Tab)
             {
-                var commandBox = CommandBox;
-                if (commandBox != null && commandBox.Visibility == Visibility.Visible)
+                if (CommandBox != null && CommandBox.Visibility == Visibility.Visible)
                 {
                     // Marking Tab as handled keeps focus in the box. The first suggestion's
                     // Prompt, not its Actor, goes into the input.
