@@ -408,7 +408,7 @@ namespace AlreFen.UI
         private void InputChatText_PreviewKeyDown(object sender, KeyEventArgs e)
         {
 
-            if (e.Key == Key.Return || e.Key == Key.Return)
+            if (e.Key == Key.Return)
             {
                 // Ctrl+Enter is handled on key down, so no newline is inserted.
                 if ((Keyboard.Modifiers & ModifierKeys.Control) == ModifierKeys.Control)
