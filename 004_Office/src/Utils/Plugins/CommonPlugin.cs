@@ -169,10 +169,10 @@ namespace Office.Utils.Plugins
                     // On the hosted path, the whole RequestData as rendered by its ToString goes
                     // in as the system message, and the user message carries only its Prompt. The
                     // other hosted text tools follow this same layout.
-                    var systenMsg = reqPostData.ToString();
+                    var systemMsg = reqPostData.ToString();
                     ChatMessage[] messages = new[]
                     {
-                        new ChatMessage(ChatMessageRole.System, systenMsg),
+                        new ChatMessage(ChatMessageRole.System, systemMsg),
                         new ChatMessage(ChatMessageRole.User, reqPostData.Prompt)
                     };
                     chatRequest.Messages =messages;
@@ -242,10 +242,10 @@ namespace Office.Utils.Plugins
                     // request. On the custom path, it goes in the system message instead.
                     RequestData reqPostData = new(Static.VerNO, Static.LocalData.UserName, Static.LocalData.Token, Static.LocalData.Ip, Static.LocalData.Mac, "根据以下要求按照markdown格式生成表格：\n" + userMessage, Api_MaxTokens: 8000, Api_Temperature: 0.6,
                         Api_Top_p: 0.2, Api_FrequencyPenalty: 0.2, Api_N: 6);
-                    var systenMsg = reqPostData.ToString();
+                    var systemMsg = reqPostData.ToString();
                     ChatMessage[] messages = new[]
                     {
-                        new ChatMessage(ChatMessageRole.System, systenMsg),
+                        new ChatMessage(ChatMessageRole.System, systemMsg),
                         new ChatMessage(ChatMessageRole.User, reqPostData.Prompt)
                     };
                     chatRequest.Messages =messages;
@@ -298,10 +298,10 @@ namespace Office.Utils.Plugins
                 if (_config.ServerType == 0)
                 {
                     RequestData reqPostData = new(Static.VerNO, Static.LocalData.UserName, Static.LocalData.Token, Static.LocalData.Ip, Static.LocalData.Mac, words, Api_MaxTokens: 8000, Api_Temperature: 0.6, Api_Top_p: 0.2, Api_FrequencyPenalty: 0.2, Api_N: 6);
-                    var systenMsg = reqPostData.ToString();
+                    var systemMsg = reqPostData.ToString();
                     ChatMessage[] messages = new[]
                     {
-                        new ChatMessage(ChatMessageRole.System, systenMsg),
+                        new ChatMessage(ChatMessageRole.System, systemMsg),
                         new ChatMessage(ChatMessageRole.User, reqPostData.Prompt)
                     };
                     chatRequest.Messages =messages;
@@ -357,10 +357,10 @@ namespace Office.Utils.Plugins
                 if (_config.ServerType == 0)
                 {
                     RequestData reqPostData = new(Static.VerNO, Static.LocalData.UserName, Static.LocalData.Token, Static.LocalData.Ip, Static.LocalData.Mac, words, Api_MaxTokens: 8000, Api_Temperature: 0.6, Api_Top_p: 0.2, Api_FrequencyPenalty: 0.2, Api_N: 6);
-                    var systenMsg = reqPostData.ToString();
+                    var systemMsg = reqPostData.ToString();
                     ChatMessage[] messages = new[]
                     {
-                        new ChatMessage(ChatMessageRole.System, systenMsg),
+                        new ChatMessage(ChatMessageRole.System, systemMsg),
                         new ChatMessage(ChatMessageRole.User, reqPostData.Prompt)
                     };
                     chatRequest.Messages =messages;
@@ -413,10 +413,10 @@ namespace Office.Utils.Plugins
                 if (_config.ServerType == 0)
                 {
                     RequestData reqPostData = new(Static.VerNO, Static.LocalData.UserName, Static.LocalData.Token, Static.LocalData.Ip, Static.LocalData.Mac, words, Api_MaxTokens: 8000, Api_Temperature: 0.6, Api_Top_p: 0.2, Api_FrequencyPenalty: 0.2, Api_N: 6);
-                    var systenMsg = reqPostData.ToString();
+                    var systemMsg = reqPostData.ToString();
                     ChatMessage[] messages = new[]
                     {
-                        new ChatMessage(ChatMessageRole.System, systenMsg),
+                        new ChatMessage(ChatMessageRole.System, systemMsg),
                         new ChatMessage(ChatMessageRole.User, reqPostData.Prompt)
                     };
                     chatRequest.Messages =messages;
@@ -481,10 +481,10 @@ namespace Office.Utils.Plugins
                 {
                     RequestData reqPostData = new(Static.VerNO, Static.LocalData.UserName, Static.LocalData.Token, Static.LocalData.Ip, Static.LocalData.Mac, prompt, Api_MaxTokens: 8000, Api_Temperature: 0.6,
                         Api_Top_p: 0.2, Api_FrequencyPenalty: 0.2, Api_N: 6);
-                    var systenMsg = reqPostData.ToString();
+                    var systemMsg = reqPostData.ToString();
                     ChatMessage[] messages = new[]
                     {
-                        new ChatMessage(ChatMessageRole.System, systenMsg),
+                        new ChatMessage(ChatMessageRole.System, systemMsg),
                         new ChatMessage(ChatMessageRole.User, reqPostData.Prompt)
                     };
                     chatRequest.Messages = messages;
@@ -540,10 +540,10 @@ namespace Office.Utils.Plugins
                     // On the hosted path, the text and the requirement are joined into one English
                     // prompt. The custom path builds its own Chinese prompt below.
                     RequestData reqPostData = new(Static.VerNO, Static.LocalData.UserName, Static.LocalData.Token, Static.LocalData.Ip, Static.LocalData.Mac, "Process the text" + targetText + " as required " + what2do + ".", Api_MaxTokens: 8000, Api_Temperature: 0.6, Api_Top_p: 0.2, Api_FrequencyPenalty: 0.2, Api_N: 6);
-                    var systenMsg = reqPostData.ToString();
+                    var systemMsg = reqPostData.ToString();
                     ChatMessage[] messages = new[]
                     {
-                        new ChatMessage(ChatMessageRole.System, systenMsg),
+                        new ChatMessage(ChatMessageRole.System, systemMsg),
                         new ChatMessage(ChatMessageRole.User, reqPostData.Prompt)
                     };
                     chatRequest.Messages =messages;
@@ -596,10 +596,10 @@ namespace Office.Utils.Plugins
                 if (_config.ServerType == 0)
                 {
                     RequestData reqPostData = new(Static.VerNO, Static.LocalData.UserName, Static.LocalData.Token, Static.LocalData.Ip, Static.LocalData.Mac, words, Api_MaxTokens: 8000, Api_Temperature: 0.6, Api_Top_p: 0.2, Api_FrequencyPenalty: 0.2, Api_N: 6);
-                    var systenMsg = reqPostData.ToString();
+                    var systemMsg = reqPostData.ToString();
                     ChatMessage[] messages = new[]
                     {
-                        new ChatMessage(ChatMessageRole.System, systenMsg),
+                        new ChatMessage(ChatMessageRole.System, systemMsg),
                         new ChatMessage(ChatMessageRole.User, reqPostData.Prompt)
                     };
                     chatRequest.Messages =messages;
@@ -777,8 +777,8 @@ namespace Office.Utils.Plugins
                             {
                                 // A row is the POI address followed by its name, separated by one
                                 // space.
-                                var fullAdss = searchAddrResult.Pois[0].Address + " " + searchAddrResult.Pois[0].Name;
-                                resultStr += "|" + fullAdss + "|\r\n";
+                                var fullAddress = searchAddrResult.Pois[0].Address + " " + searchAddrResult.Pois[0].Name;
+                                resultStr += "|" + fullAddress + "|\r\n";
                             }
                         }
                     }
