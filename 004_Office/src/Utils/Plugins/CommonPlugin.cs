@@ -701,11 +701,11 @@ namespace Office.Utils.Plugins
                     // keeping first-seen order. For example, "A;B；A\r\n" splits to
                     // ["A","B","A",""] and becomes ["A","B"], which is sent as a JSON array
                     // string.
-                    List<string> ossList = adsJson.Split(new[] { "\r\n", "\n", "&", ";", "；" }, StringSplitOptions.None).ToList();
-                    List<string> blcList = new List<string> { "" };
+                    List<string> addressList = adsJson.Split(new[] { "\r\n", "\n", "&", ";", "；" }, StringSplitOptions.None).ToList();
+                    List<string> blankList = new List<string> { "" };
                     // The JSON array of distinct, non-empty addresses becomes the prompt of the
                     // hosted request.
-                    var ads = JsonConvert.SerializeObject(ossList.Except(blcList).ToList());
+                    var ads = JsonConvert.SerializeObject(addressList.Except(blankList).ToList());
                     RequestData reqPostData = new(Static.VerNO, Static.LocalData.UserName, Static.LocalData.Token, Static.LocalData.Ip, Static.LocalData.Mac,
                         ads, Api_MaxTokens: 8000, Api_Temperature: 0.2, Api_Top_p: 0.1, Api_FrequencyPenalty: 0.1, Api_N: 5);
                     // Blocks until the hosted map HTML arrives, as in ViewWordDefCard. The page is
@@ -759,8 +759,8 @@ namespace Office.Utils.Plugins
                     // Same separators as ViewMap. Except also collapses repeated addresses, so
                     // each distinct address is looked up once and yields at most one row.
                     var adds = (address.Split(new[] { "\r\n", "\n", "&", ";", "；" }, StringSplitOptions.None)).ToList();
-                    List<string> blcList = new List<string> { "" };
-                    adds = adds.Except(blcList).ToList();
+                    List<string> blankList = new List<string> { "" };
+                    adds = adds.Except(blankList).ToList();
                     if (adds.Count > 0)
                     {
                         foreach (var add in adds)

@@ -27,7 +27,7 @@ namespace Office.Utils.Plugins
     /// </summary>
     public sealed class ExcelPlugin
     {
-        private readonly Microsoft.Office.Interop.Excel.Application appL;
+        private readonly Microsoft.Office.Interop.Excel.Application excelApp;
         private readonly ChatUI chatUI;
         private readonly AIModelConfig aIModelConfig;
         private readonly SynchronizationContext _syncContext;
@@ -50,7 +50,7 @@ namespace Office.Utils.Plugins
         /// <param name="syncContext">同步上下文</param>
         public ExcelPlugin(Microsoft.Office.Interop.Excel.Application app, ChatUI chatUI, SynchronizationContext syncContext)
         {
-            appL = app;
+            excelApp = app;
             this.chatUI = chatUI;
             _syncContext = syncContext;
             aIModelConfig = Static.GetAIModelConfig(false);
@@ -267,7 +267,7 @@ namespace Office.Utils.Plugins
                 {
                     try
                     {
-                        data = appL.Range[address];
+                        data = excelApp.Range[address];
                     }
                     catch (Exception ex)
                     {
@@ -292,10 +292,10 @@ namespace Office.Utils.Plugins
                 string result = "";
                 try
                 {
-                    data = appL.Selection as Range;
+                    data = excelApp.Selection as Range;
                     if ((data == null) || (data.Rows.Count == 1 && data.Columns.Count == 1 && string.IsNullOrEmpty((data.Cells[1, 1] as Range).Text)))
                     {
-                        data = (appL.ActiveWorkbook.ActiveSheet as Worksheet).Range["A1"].CurrentRegion;
+                        data = (excelApp.ActiveWorkbook.ActiveSheet as Worksheet).Range["A1"].CurrentRegion;
                     }
                     result = ConvertRangeToCsv(data);
                 }
@@ -326,10 +326,10 @@ namespace Office.Utils.Plugins
                 string result = "";
                 try
                 {
-                    data = appL.Selection as Range;
+                    data = excelApp.Selection as Range;
                     if ((data == null) || (data.Rows.Count == 1 && data.Columns.Count == 1 && string.IsNullOrEmpty((data.Cells[1, 1] as Range).Text)))
                     {
-                        data = (appL.ActiveWorkbook.ActiveSheet as Worksheet).Range["A1"].CurrentRegion;
+                        data = (excelApp.ActiveWorkbook.ActiveSheet as Worksheet).Range["A1"].CurrentRegion;
                     }
 
                     result = GetFormulaFromCell(data);
@@ -357,7 +357,7 @@ namespace Office.Utils.Plugins
         {
             return UIThread(() =>
             {
-                var data = (appL.ActiveWorkbook.ActiveSheet as Worksheet).Range["A1"].CurrentRegion;
+                var data = (excelApp.ActiveWorkbook.ActiveSheet as Worksheet).Range["A1"].CurrentRegion;
                 return ConvertRangeToCsv(data);
             });
         }
@@ -375,31 +375,31 @@ namespace Office.Utils.Plugins
                 bool success = false;
                 try
                 {
-                    Workbook w = appL.ActiveWorkbook;
-                    Worksheet n = w.Worksheets.Add(System.Type.Missing, System.Type.Missing, System.Type.Missing, System.Type.Missing) as Worksheet;
-                    n.Name = "纵向汇总表";
+                    Workbook workbook = excelApp.ActiveWorkbook;
+                    Worksheet summarySheet = workbook.Worksheets.Add(System.Type.Missing, System.Type.Missing, System.Type.Missing, System.Type.Missing) as Worksheet;
+                    summarySheet.Name = "纵向汇总表";
                     int line = 1;
-                    foreach (Worksheet item in w.Sheets)
+                    foreach (Worksheet item in workbook.Sheets)
                     {
                         if (item.Name == "纵向汇总表") continue;
 
-                        Range pr = item.Range["A1"].CurrentRegion as Range;
-                        int rowCount = pr.Rows.Count;
-                        int colCount = pr.Columns.Count;
+                        Range region = item.Range["A1"].CurrentRegion as Range;
+                        int rowCount = region.Rows.Count;
+                        int colCount = region.Columns.Count;
                         for (int i = 1; i <= rowCount; i++)
                         {
                             for (int j = 1; j <= colCount; j++)
                             {
-                                Range cell = pr.Cells[i, j] as Range;
+                                Range cell = region.Cells[i, j] as Range;
                                 if (cell.MergeCells)
                                 {
                                     string text = GetMergedRangeValue(cell);
-                                    n.Cells[line, j].Value2 = text;
+                                    summarySheet.Cells[line, j].Value2 = text;
                                 }
                                 else
                                 {
                                     string t = GetCellText(cell);
-                                    n.Cells[line, j].Value2 = t;
+                                    summarySheet.Cells[line, j].Value2 = t;
                                 }
                             }
                             line++;
@@ -424,11 +424,11 @@ namespace Office.Utils.Plugins
         [KernelFunction]
         public async Task<string> GenerateFormula([Description("需要用Excel公式解决的问题描述，例如：计算A列到D列的总和、查找张三的成绩、统计大于60的个数")] string request)
         {
-            string str = "";
+            string formula = "";
             if (aIModelConfig.ServerType == 0)
             {
                 RequestData data = new RequestData(Static.VerNO, Static.LocalData.UserName, Static.LocalData.Token, Static.LocalData.Ip, Static.LocalData.Mac, request, 3000, 0.6, 0.1, 0.1, 2, "");
-                str = await CommonUtils.GenerateAutoRetry(data, "ExcelCreateFormula", 10);
+                formula = await CommonUtils.GenerateAutoRetry(data, "ExcelCreateFormula", 10);
             }
             else
             {
@@ -445,13 +445,13 @@ namespace Office.Utils.Plugins
                 {
                     ApiUrlFormat = aIModelConfig.APIUrl.TrimEnd('/') + "/chat/completions"
                 };
-                str = "";
+                formula = "";
                 await client.Chat.StreamChatAsync(chatRequest, async (r) =>
                 {
-                    str += r.Choices[0].Delta.Content;
+                    formula += r.Choices[0].Delta.Content;
                 });
             }
-            return str;
+            return formula;
         }
 
         /// <summary>
@@ -464,12 +464,12 @@ namespace Office.Utils.Plugins
         public async Task<bool> ExecuteCommand([Description("需要用VBA解决的问题描述，例如：将所有工作表的数据按A列排序、批量设置B列的数字格式为货币")] string gold)
         {
             bool success = false;
-            string r = CommonUtils.RandomString();
+            string macroName = CommonUtils.RandomString();
             string data = "";
             if (aIModelConfig.ServerType == 0)
             {
-                MacroRequestData d = new MacroRequestData(Static.VerNO, Static.LocalData.UserName, Static.LocalData.Token, Static.LocalData.Ip, Static.LocalData.Mac, r, gold, 3000, 0.1, 0.2, 0.2, 2);
-                data = CommonUtils.GenerateAutoRetry(d, "Macro", 30).Result;
+                MacroRequestData macroRequest = new MacroRequestData(Static.VerNO, Static.LocalData.UserName, Static.LocalData.Token, Static.LocalData.Ip, Static.LocalData.Mac, macroName, gold, 3000, 0.1, 0.2, 0.2, 2);
+                data = CommonUtils.GenerateAutoRetry(macroRequest, "Macro", 30).Result;
             }
             else
             {
@@ -477,8 +477,8 @@ namespace Office.Utils.Plugins
                 {
                     Messages = new[]
                     {
-                        new ChatMessage(ChatMessageRole.System,$"生成一个函数名为{r}的VBA宏代码来处理Excel操作，只返回VBA代码，以 Sub 开头、End Sub 结尾，不要附加解释，不要```vba标签"),
-                        new ChatMessage(ChatMessageRole.User, $"请生成VBA宏代码，宏名为{r}，功能需求：{gold}"),
+                        new ChatMessage(ChatMessageRole.System,$"生成一个函数名为{macroName}的VBA宏代码来处理Excel操作，只返回VBA代码，以 Sub 开头、End Sub 结尾，不要附加解释，不要```vba标签"),
+                        new ChatMessage(ChatMessageRole.User, $"请生成VBA宏代码，宏名为{macroName}，功能需求：{gold}"),
                     },
                     Model = aIModelConfig.ModelID
                 };
@@ -499,13 +499,13 @@ namespace Office.Utils.Plugins
                 {
                     UIThread(() =>
                     {
-                        appL.ActiveWorkbook.RunAutoMacros(XlRunAutoMacro.xlAutoActivate);
-                        Workbook wb = appL.ActiveWorkbook;
+                        excelApp.ActiveWorkbook.RunAutoMacros(XlRunAutoMacro.xlAutoActivate);
+                        Workbook wb = excelApp.ActiveWorkbook;
                         Microsoft.Vbe.Interop.VBComponent jsonModule = wb.VBProject.VBComponents.Add(Microsoft.Vbe.Interop.vbext_ComponentType.vbext_ct_StdModule);
                         jsonModule.CodeModule.AddFromString(data);
                         try
                         {
-                            appL.Run(r);
+                            excelApp.Run(macroName);
                             success = true;
                         }
                         catch { }
@@ -542,7 +542,7 @@ namespace Office.Utils.Plugins
                 bool success = false;
                 try
                 {
-                    Range cell = appL.Range[address];
+                    Range cell = excelApp.Range[address];
                     if (cell != null)
                     {
                         if (!string.IsNullOrEmpty(value) && value.StartsWith("="))
@@ -585,7 +585,7 @@ namespace Office.Utils.Plugins
                     string[] lines = csvData.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
                     if (lines.Length == 0) return false;
 
-                    Range startCell = appL.Range[startAddress];
+                    Range startCell = excelApp.Range[startAddress];
                     if (startCell == null) return false;
 
                     for (int i = 0; i < lines.Length; i++)
@@ -626,11 +626,11 @@ namespace Office.Utils.Plugins
                     Range searchRange;
                     if (!string.IsNullOrEmpty(rangeAddress))
                     {
-                        searchRange = appL.Range[rangeAddress];
+                        searchRange = excelApp.Range[rangeAddress];
                     }
                     else
                     {
-                        searchRange = (appL.ActiveWorkbook.ActiveSheet as Worksheet).UsedRange;
+                        searchRange = (excelApp.ActiveWorkbook.ActiveSheet as Worksheet).UsedRange;
                     }
 
                     if (searchRange == null) return 0;
@@ -665,12 +665,12 @@ namespace Office.Utils.Plugins
                 string info = "";
                 try
                 {
-                    Workbook wb = appL.ActiveWorkbook;
+                    Workbook wb = excelApp.ActiveWorkbook;
                     if (wb == null) return "未打开任何工作簿";
 
                     info += "文件路径: " + wb.FullName + "\r\n";
                     info += "工作表数量: " + wb.Worksheets.Count + "\r\n";
-                    info += "当前活动工作表: " + appL.ActiveSheet.Name + "\r\n";
+                    info += "当前活动工作表: " + excelApp.ActiveSheet.Name + "\r\n";
                     info += "工作表列表:\r\n";
 
                     foreach (Worksheet ws in wb.Worksheets)
@@ -712,7 +712,7 @@ namespace Office.Utils.Plugins
                 string result = "";
                 try
                 {
-                    Workbook wb = appL.ActiveWorkbook;
+                    Workbook wb = excelApp.ActiveWorkbook;
                     if (wb == null) return "未打开任何工作簿";
 
                     for (int i = 1; i <= wb.Worksheets.Count; i++)
@@ -747,7 +747,7 @@ namespace Office.Utils.Plugins
                 bool success = false;
                 try
                 {
-                    Workbook wb = appL.ActiveWorkbook;
+                    Workbook wb = excelApp.ActiveWorkbook;
                     if (wb == null) return false;
 
                     Worksheet newSheet = wb.Worksheets.Add(System.Type.Missing, wb.Worksheets[wb.Worksheets.Count]) as Worksheet;
@@ -788,11 +788,11 @@ namespace Office.Utils.Plugins
                     Range range = null;
                     if (!string.IsNullOrEmpty(rangeAddress))
                     {
-                        range = appL.Range[rangeAddress];
+                        range = excelApp.Range[rangeAddress];
                     }
                     else
                     {
-                        range = appL.Selection as Range;
+                        range = excelApp.Selection as Range;
                     }
 
                     if (range == null) return false;
@@ -865,11 +865,11 @@ namespace Office.Utils.Plugins
                     Range range;
                     if (columnAddress.Contains(":"))
                     {
-                        range = appL.Range[columnAddress].EntireColumn;
+                        range = excelApp.Range[columnAddress].EntireColumn;
                     }
                     else
                     {
-                        range = appL.Range[$"{columnAddress}:{columnAddress}"].EntireColumn;
+                        range = excelApp.Range[$"{columnAddress}:{columnAddress}"].EntireColumn;
                     }
 
                     if (range != null)

@@ -165,18 +165,18 @@ namespace Office.Utils.Plugins
                                 0, top, 800, 600);
 
                             smartartShape.Line.Weight = 2.25F;
-                            var SmartArt = smartartShape.SmartArt;
+                            var smartArt = smartartShape.SmartArt;
                             // A new layout comes with placeholder nodes. The collection is 1-based
                             // and re-indexes after each delete, so index 1 is removed repeatedly
                             // until it is empty.
-                            while (SmartArt.Nodes.Count > 0)
+                            while (smartArt.Nodes.Count > 0)
                             {
-                                SmartArt.Nodes[1].Delete();
+                                smartArt.Nodes[1].Delete();
                             }
 
                             // The topic becomes the single root. Every parsed sub-theme hangs
                             // below it.
-                            var rootNode = SmartArt.Nodes.Add();
+                            var rootNode = smartArt.Nodes.Add();
                             rootNode.TextFrame2.TextRange.Text = theme.ThemeName;
                             CreateSubThemeNodes(theme, rootNode);
                         });

@@ -224,8 +224,8 @@ namespace Office.Utils.Plugins
                 // The vertical position of the selection's first paragraph relative to the page,
                 // less 50 points and truncated to int. Example: a paragraph at 230.5 points gives
                 // 180. GenerateMindMap passes this value as the Top of the new SmartArt.
-                var secFmt = _wordApp.Selection.Range.Paragraphs[1].Range;
-                return (int)secFmt.Information[Word.WdInformation.wdVerticalPositionRelativeToPage] - 50;
+                var paragraphRange = _wordApp.Selection.Range.Paragraphs[1].Range;
+                return (int)paragraphRange.Information[Word.WdInformation.wdVerticalPositionRelativeToPage] - 50;
             });
         }
 
@@ -553,12 +553,12 @@ namespace Office.Utils.Plugins
                         // i of the other, so both must keep the same length and order. In the
                         // full-width list "——" comes before "—", so a double dash becomes one '-'
                         // instead of two.
-                        var opArray = toEn ? chinesePunctuation : englishPunctuation; //正逆输入通用字符串
-                        var revArray = toEn ? englishPunctuation : chinesePunctuation; //正逆输入通用字符串
-                        for (int i = 0; i < opArray.Length; i++)
+                        var findMarks = toEn ? chinesePunctuation : englishPunctuation; //正逆输入通用字符串
+                        var replaceMarks = toEn ? englishPunctuation : chinesePunctuation; //正逆输入通用字符串
+                        for (int i = 0; i < findMarks.Length; i++)
                         {
-                            find.Text = opArray[i];
-                            find.Replacement.Text = revArray[i];
+                            find.Text = findMarks[i];
+                            find.Replacement.Text = replaceMarks[i];
                             //设置查找并替换
                             object findText = Type.Missing,
                                    matchCase = Type.Missing,
@@ -705,8 +705,8 @@ namespace Office.Utils.Plugins
                     var forEnd = 0;
                     if (end.Equals(start))
                     {
-                        object forStart1 = Type.Missing, forIndex = Type.Missing;
-                        forEnd = doc.Range(ref forStart1, ref forIndex).End;
+                        object docStart = Type.Missing, docEnd = Type.Missing;
+                        forEnd = doc.Range(ref docStart, ref docEnd).End;
                     }
                     else
                     {
@@ -718,9 +718,9 @@ namespace Office.Utils.Plugins
                     // slides into the deleted position.
                     for (int index = forEnd - 1; index >= forStart; index--)
                     {
-                        object start1 = index;
-                        object end1 = index + 1;
-                        var range = doc.Range(ref start1, ref end1);
+                        object charStart = index;
+                        object charEnd = index + 1;
+                        var range = doc.Range(ref charStart, ref charEnd);
                         if (EmptyBlankChar(range.Text))
                         {
                             range.Text = string.Empty;
