@@ -501,8 +501,8 @@ namespace Office.Utils.Plugins
                     {
                         excelApp.ActiveWorkbook.RunAutoMacros(XlRunAutoMacro.xlAutoActivate);
                         Workbook wb = excelApp.ActiveWorkbook;
-                        Microsoft.Vbe.Interop.VBComponent jsonModule = wb.VBProject.VBComponents.Add(Microsoft.Vbe.Interop.vbext_ComponentType.vbext_ct_StdModule);
-                        jsonModule.CodeModule.AddFromString(data);
+                        Microsoft.Vbe.Interop.VBComponent macroModule = wb.VBProject.VBComponents.Add(Microsoft.Vbe.Interop.vbext_ComponentType.vbext_ct_StdModule);
+                        macroModule.CodeModule.AddFromString(data);
                         try
                         {
                             excelApp.Run(macroName);
@@ -511,7 +511,7 @@ namespace Office.Utils.Plugins
                         catch { }
                         finally 
                         {
-                            wb.VBProject.VBComponents.Remove(jsonModule);
+                            wb.VBProject.VBComponents.Remove(macroModule);
                         }
                     });
                 }

@@ -155,7 +155,7 @@ namespace Office.Utils.Plugins
 
         #endregion
 
-        private bool EmptyBlankChar(string text)
+        private bool ContainsBlankChar(string text)
         {
             if (text == null)
             {
@@ -214,10 +214,10 @@ namespace Office.Utils.Plugins
         }
 
         /// <summary>
-        /// 获取兼容word宽度
+        /// 获取SmartArt的顶端位置
         /// </summary>
         /// <returns></returns>
-        private int GetCompatibleWordPageWidth()
+        private int GetSmartArtTop()
         {
             return InvokeInThread(() =>
             {
@@ -351,13 +351,13 @@ namespace Office.Utils.Plugins
                             // Code fences are stripped before parsing, so a fenced reply parses
                             // the same as a bare one. The number of '#' marks sets the level.
                             var themes = CommonUtils.ParseMarkdownToTheme(msg.Replace("```", ""));
-                            var width = GetCompatibleWordPageWidth();
+                            var top = GetSmartArtTop();
                             var shapes = _wordApp.ActiveDocument.Shapes;
                             var layout = GetSmartArtLayout("水平层次结构");
-                            // AddSmartArt takes Left 0, Top from GetCompatibleWordPageWidth, width
+                            // AddSmartArt takes Left 0, Top from GetSmartArtTop, width
                             // 400 and height 600 points. The shape is then made inline so it flows
                             // with the text.
-                            Microsoft.Office.Interop.Word.Shape shape = (Microsoft.Office.Interop.Word.Shape)shapes.AddSmartArt(layout, 0, width, 400, 600);
+                            Microsoft.Office.Interop.Word.Shape shape = (Microsoft.Office.Interop.Word.Shape)shapes.AddSmartArt(layout, 0, top, 400, 600);
                             shape.WrapFormat.Type = Microsoft.Office.Interop.Word.WdWrapType.wdWrapInline;
                             shape.Line.Weight = 2;
                             var smartArt = shape.SmartArt;
@@ -721,7 +721,7 @@ namespace Office.Utils.Plugins
                         object charStart = index;
                         object charEnd = index + 1;
                         var range = doc.Range(ref charStart, ref charEnd);
-                        if (EmptyBlankChar(range.Text))
+                        if (ContainsBlankChar(range.Text))
                         {
                             range.Text = string.Empty;
                         }
