@@ -111,7 +111,7 @@ namespace Office.Utils.Plugins
                 ArrayList row = new ArrayList();
                 for (int j = 1; j <= columns; j++)
                 {
-                    object v = (object)data.GetValue(i, j);
+                    object v = data.GetValue(i, j);
                     row.Add(v);
                 }
                 result.Add(row);
@@ -383,7 +383,7 @@ namespace Office.Utils.Plugins
                     {
                         if (item.Name == "纵向汇总表") continue;
 
-                        Range region = item.Range["A1"].CurrentRegion as Range;
+                        Range region = item.Range["A1"].CurrentRegion;
                         int rowCount = region.Rows.Count;
                         int colCount = region.Columns.Count;
                         for (int i = 1; i <= rowCount; i++)

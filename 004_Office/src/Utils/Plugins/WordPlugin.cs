@@ -357,7 +357,7 @@ namespace Office.Utils.Plugins
                             // AddSmartArt takes Left 0, Top from GetSmartArtTop, width
                             // 400 and height 600 points. The shape is then made inline so it flows
                             // with the text.
-                            Microsoft.Office.Interop.Word.Shape shape = (Microsoft.Office.Interop.Word.Shape)shapes.AddSmartArt(layout, 0, top, 400, 600);
+                            Microsoft.Office.Interop.Word.Shape shape = shapes.AddSmartArt(layout, 0, top, 400, 600);
                             shape.WrapFormat.Type = Microsoft.Office.Interop.Word.WdWrapType.wdWrapInline;
                             shape.Line.Weight = 2;
                             var smartArt = shape.SmartArt;
