@@ -111,8 +111,7 @@ namespace Office.Utils.Plugins
                 ArrayList row = new ArrayList();
                 for (int j = 1; j <= columns; j++)
                 {
-                    object v = data.GetValue(i, j);
-                    row.Add(v);
+                    row.Add(data.GetValue(i, j));
                 }
                 result.Add(row);
             }
@@ -393,13 +392,11 @@ namespace Office.Utils.Plugins
                                 Range cell = region.Cells[i, j] as Range;
                                 if (cell.MergeCells)
                                 {
-                                    string text = GetMergedRangeValue(cell);
-                                    summarySheet.Cells[line, j].Value2 = text;
+                                    summarySheet.Cells[line, j].Value2 = GetMergedRangeValue(cell);
                                 }
                                 else
                                 {
-                                    string t = GetCellText(cell);
-                                    summarySheet.Cells[line, j].Value2 = t;
+                                    summarySheet.Cells[line, j].Value2 = GetCellText(cell);
                                 }
                             }
                             line++;

@@ -112,7 +112,6 @@ namespace Office.Utils.Plugins
                 }
                 else
                 {
-                    string text1 = "";
                     var request = new OfficeAI.Chat.ChatRequest()
                     {
                         Messages = new[]
@@ -131,9 +130,8 @@ namespace Office.Utils.Plugins
                     {
                         // Each streamed chunk carries only a fragment of the reply. The fragments
                         // are appended in arrival order to rebuild the full markdown.
-                        text1 += r.Choices[0].Delta.Content;
+                        text += r.Choices[0].Delta.Content;
                     });
-                    text = text1;
                 }
 
                 // An empty reply produces no SmartArt and no chat message, and the method returns
@@ -212,10 +210,9 @@ namespace Office.Utils.Plugins
         {
             return RunOnUIThread(() =>
             {
-                var found = _pptApp.SmartArtLayouts
+                return _pptApp.SmartArtLayouts
                     .Cast<SmartArtLayout>()
                     .FirstOrDefault(layout => string.Equals(layout.Name, layoutName, StringComparison.OrdinalIgnoreCase));
-                return found;
             });
         }
 

@@ -315,10 +315,9 @@ namespace Office.Utils.Plugins
                 // for a markdown outline with at most five items per level.
                 if (_modelConfig.ServerType == 0)
                 {
-                    var result = await CommonUtils.GenerateAutoRetry(new RequestData(Static.VerNO,
+                    msg = await CommonUtils.GenerateAutoRetry(new RequestData(Static.VerNO,
                         Static.LocalData.UserName, Static.LocalData.Token, Static.LocalData.Ip, Static.LocalData.Mac,
                         str, 3000, 0.4, 0.1, 0.1, 1, ""), "GptSWDT", 30).ConfigureAwait(false);
-                    msg = result;
                 }
                 else
                 {
@@ -335,11 +334,9 @@ namespace Office.Utils.Plugins
                     // A trailing slash on the base URL is trimmed so the path joins with exactly
                     // one slash: "/v1/" and "/v1" both end in "/v1/chat/completions".
                     ai.ApiUrlFormat = _modelConfig.APIUrl.TrimEnd('/') + "/chat/completions";
-                    var result = "";
                     // Each streamed chunk adds the delta of its first choice. msg is complete only
                     // after the stream finishes.
-                    await ai.Chat.StreamChatAsync(chatRequest, async r => result = result + r.Choices[0].Delta.Content);
-                    msg = result;
+                    await ai.Chat.StreamChatAsync(chatRequest, async r => msg = msg + r.Choices[0].Delta.Content);
                 }
 
                 if (!string.IsNullOrEmpty(msg))
