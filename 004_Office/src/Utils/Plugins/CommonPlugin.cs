@@ -191,7 +191,6 @@ namespace Office.Utils.Plugins
                         new ChatMessage(ChatMessageRole.User, userMessage)
                     };
                     chatRequest.Messages = messages;
-                    chatRequest.Messages = messages;
                     chatRequest.Model = _config.ModelID;
                     api = new OfficeAIAPI(_config.APIKey);
                     // Any trailing slash is trimmed before the path is appended. A base ending in
