@@ -98,12 +98,12 @@ namespace VelriLia.Tests
                 {
                     form.Controls.Add(editor);
                     form.Show();
-                    var level2 = Ui.Field<UcStyel>(editor, "ucLevel2");
+                    var level2 = Ui.Field<UcStyle>(editor, "ucLevel2");
                     Ui.Field<NumericUpDown>(level2, "numSize").Value = 18;
                     Ui.Field<CheckBox>(level2, "chkBold").Checked = false;
                     var numbers = Ui.Field<ComboBox>(level2, "cbxNumber");
                     numbers.SelectedItem = numbers.Items.Cast<DisplayStyle>().Single(d => d.Name == "（1）");
-                    Ui.Field<NumericUpDown>(Ui.Field<UcStyel>(editor, "ucText"), "numLineSpacing").Value = 2;
+                    Ui.Field<NumericUpDown>(Ui.Field<UcStyle>(editor, "ucText"), "numLineSpacing").Value = 2;
                     Ui.Field<UIButton>(editor, "btnOK").PerformClick();
                     Ui.Pump(() => Ui.Boxes.Count > 0, 3000);
                 }

@@ -19,15 +19,15 @@ namespace VelriLia.Office.UI
     public class UCStyleLib : UIUserControl
     {
         private StyleLib styleLib;
-        private UcStyel ucLevel1;
-        private UcStyel ucLevel2;
-        private UcStyel ucLevel3;
-        private UcStyel ucLevel4;
-        private UcStyel ucText;
+        private UcStyle ucLevel1;
+        private UcStyle ucLevel2;
+        private UcStyle ucLevel3;
+        private UcStyle ucLevel4;
+        private UcStyle ucText;
         private UIForm parentForm;
         private IContainer components;
         private UITableLayoutPanel uiTableLayoutPanel1;
-        private UITableLayoutPanel pStyel;
+        private UITableLayoutPanel pStyle;
         private TableLayoutPanel tableLayoutPanel1;
         private UIButton btnOK;
         private UIButton btnCancel;
@@ -64,20 +64,20 @@ namespace VelriLia.Office.UI
             // The heading caption comes from the ListTemplate level whose Level equals this
             // style's level. Each heading style needs such an entry, because the result of
             // FirstOrDefault is dereferenced directly.
-            this.ucLevel1 = new UcStyel(lib.Styles[0], lib.Styles[0].WordStyles.Level, lib.ListTemplate.Levels.Where<ListTemplateLevelInfo>(l => l.Level == lib.Styles[0].WordStyles.Level).FirstOrDefault<ListTemplateLevelInfo>().DisplayName);
+            this.ucLevel1 = new UcStyle(lib.Styles[0], lib.Styles[0].WordStyles.Level, lib.ListTemplate.Levels.Where<ListTemplateLevelInfo>(l => l.Level == lib.Styles[0].WordStyles.Level).FirstOrDefault<ListTemplateLevelInfo>().DisplayName);
             this.ucLevel1.Dock = DockStyle.Fill;
             this.pLevel1.Controls.Add((Control)this.ucLevel1);
-            this.ucLevel2 = new UcStyel(lib.Styles[1], lib.Styles[1].WordStyles.Level, lib.ListTemplate.Levels.Where<ListTemplateLevelInfo>(l => l.Level == lib.Styles[1].WordStyles.Level).FirstOrDefault<ListTemplateLevelInfo>().DisplayName);
+            this.ucLevel2 = new UcStyle(lib.Styles[1], lib.Styles[1].WordStyles.Level, lib.ListTemplate.Levels.Where<ListTemplateLevelInfo>(l => l.Level == lib.Styles[1].WordStyles.Level).FirstOrDefault<ListTemplateLevelInfo>().DisplayName);
             this.ucLevel2.Dock = DockStyle.Fill;
             this.pLevel2.Controls.Add((Control)this.ucLevel2);
-            this.ucLevel3 = new UcStyel(lib.Styles[2], lib.Styles[2].WordStyles.Level, lib.ListTemplate.Levels.Where<ListTemplateLevelInfo>(l => l.Level == lib.Styles[2].WordStyles.Level).FirstOrDefault<ListTemplateLevelInfo>().DisplayName);
+            this.ucLevel3 = new UcStyle(lib.Styles[2], lib.Styles[2].WordStyles.Level, lib.ListTemplate.Levels.Where<ListTemplateLevelInfo>(l => l.Level == lib.Styles[2].WordStyles.Level).FirstOrDefault<ListTemplateLevelInfo>().DisplayName);
             this.ucLevel3.Dock = DockStyle.Fill;
             this.pLevel3.Controls.Add((Control)this.ucLevel3);
-            this.ucLevel4 = new UcStyel(lib.Styles[3], lib.Styles[3].WordStyles.Level, lib.ListTemplate.Levels.Where<ListTemplateLevelInfo>(l => l.Level == lib.Styles[3].WordStyles.Level).FirstOrDefault<ListTemplateLevelInfo>().DisplayName);
+            this.ucLevel4 = new UcStyle(lib.Styles[3], lib.Styles[3].WordStyles.Level, lib.ListTemplate.Levels.Where<ListTemplateLevelInfo>(l => l.Level == lib.Styles[3].WordStyles.Level).FirstOrDefault<ListTemplateLevelInfo>().DisplayName);
             this.ucLevel4.Dock = DockStyle.Fill;
             this.pLevel4.Controls.Add((Control)this.ucLevel4);
             // Body text has no numbering level, so it gets an empty display name.
-            this.ucText = new UcStyel(lib.Styles[4], lib.Styles[4].WordStyles.Level, "");
+            this.ucText = new UcStyle(lib.Styles[4], lib.Styles[4].WordStyles.Level, "");
             this.ucText.Dock = DockStyle.Fill;
             this.pText.Controls.Add((Control)this.ucText);
         }
@@ -162,7 +162,7 @@ namespace VelriLia.Office.UI
         private void InitializeComponent()
         {
             this.uiTableLayoutPanel1 = new UITableLayoutPanel();
-            this.pStyel = new UITableLayoutPanel();
+            this.pStyle = new UITableLayoutPanel();
             this.pText = new UIPanel();
             this.pLevel4 = new UIPanel();
             this.pLevel3 = new UIPanel();
@@ -172,12 +172,12 @@ namespace VelriLia.Office.UI
             this.btnOK = new UIButton();
             this.btnCancel = new UIButton();
             this.uiTableLayoutPanel1.SuspendLayout();
-            this.pStyel.SuspendLayout();
+            this.pStyle.SuspendLayout();
             this.tableLayoutPanel1.SuspendLayout();
             this.SuspendLayout();
             this.uiTableLayoutPanel1.ColumnCount = 1;
             this.uiTableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100f));
-            this.uiTableLayoutPanel1.Controls.Add((Control)this.pStyel, 0, 0);
+            this.uiTableLayoutPanel1.Controls.Add((Control)this.pStyle, 0, 0);
             this.uiTableLayoutPanel1.Controls.Add((Control)this.tableLayoutPanel1, 0, 1);
             this.uiTableLayoutPanel1.Dock = DockStyle.Fill;
             this.uiTableLayoutPanel1.Location = new Point(0, 0);
@@ -188,26 +188,26 @@ namespace VelriLia.Office.UI
             this.uiTableLayoutPanel1.Size = new Size(1152, 516);
             this.uiTableLayoutPanel1.TabIndex = 0;
             this.uiTableLayoutPanel1.TagString = (string)null;
-            this.pStyel.CellBorderStyle = TableLayoutPanelCellBorderStyle.Single;
-            this.pStyel.ColumnCount = 5;
-            this.pStyel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 20f));
-            this.pStyel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 20f));
-            this.pStyel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 20f));
-            this.pStyel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 20f));
-            this.pStyel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 20f));
-            this.pStyel.Controls.Add((Control)this.pText, 4, 0);
-            this.pStyel.Controls.Add((Control)this.pLevel4, 3, 0);
-            this.pStyel.Controls.Add((Control)this.pLevel3, 2, 0);
-            this.pStyel.Controls.Add((Control)this.pLevel2, 1, 0);
-            this.pStyel.Controls.Add((Control)this.pLevel1, 0, 0);
-            this.pStyel.Dock = DockStyle.Fill;
-            this.pStyel.Location = new Point(3, 3);
-            this.pStyel.Name = "pStyel";
-            this.pStyel.RowCount = 1;
-            this.pStyel.RowStyles.Add(new RowStyle(SizeType.Percent, 100f));
-            this.pStyel.Size = new Size(1146, 470);
-            this.pStyel.TabIndex = 0;
-            this.pStyel.TagString = (string)null;
+            this.pStyle.CellBorderStyle = TableLayoutPanelCellBorderStyle.Single;
+            this.pStyle.ColumnCount = 5;
+            this.pStyle.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 20f));
+            this.pStyle.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 20f));
+            this.pStyle.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 20f));
+            this.pStyle.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 20f));
+            this.pStyle.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 20f));
+            this.pStyle.Controls.Add((Control)this.pText, 4, 0);
+            this.pStyle.Controls.Add((Control)this.pLevel4, 3, 0);
+            this.pStyle.Controls.Add((Control)this.pLevel3, 2, 0);
+            this.pStyle.Controls.Add((Control)this.pLevel2, 1, 0);
+            this.pStyle.Controls.Add((Control)this.pLevel1, 0, 0);
+            this.pStyle.Dock = DockStyle.Fill;
+            this.pStyle.Location = new Point(3, 3);
+            this.pStyle.Name = "pStyle";
+            this.pStyle.RowCount = 1;
+            this.pStyle.RowStyles.Add(new RowStyle(SizeType.Percent, 100f));
+            this.pStyle.Size = new Size(1146, 470);
+            this.pStyle.TabIndex = 0;
+            this.pStyle.TagString = (string)null;
             this.pText.Dock = DockStyle.Fill;
             this.pText.Font = new Font("宋体", 12f, FontStyle.Regular, GraphicsUnit.Point, (byte)134);
             this.pText.Location = new Point(921, 6);
@@ -297,7 +297,7 @@ namespace VelriLia.Office.UI
             this.Name = nameof(UCStyleLib);
             this.Size = new Size(1152, 516);
             this.uiTableLayoutPanel1.ResumeLayout(false);
-            this.pStyel.ResumeLayout(false);
+            this.pStyle.ResumeLayout(false);
             this.tableLayoutPanel1.ResumeLayout(false);
             this.ResumeLayout(false);
         }

@@ -12,7 +12,7 @@ namespace VelriLia.Office.UI
     /// <summary>
     /// 一个级别（标题1-4或正文）的样式编辑：字体、字号、加粗、行距、首行缩进和编号格式
     /// </summary>
-    public class UcStyel : UIUserControl
+    public class UcStyle : UIUserControl
     {
         private readonly ComboBox cbxFont = new ComboBox { Dock = DockStyle.Fill };
         private readonly NumericUpDown numSize = new NumericUpDown { Dock = DockStyle.Fill, Minimum = 5, Maximum = 72 };
@@ -24,7 +24,7 @@ namespace VelriLia.Office.UI
         /// <summary>
         /// 正文（displayName为空）只有“正文”一种编号；标题从DisplayStyle中选择，默认选中displayName对应的格式
         /// </summary>
-        public UcStyel(StyleInfo style, int level, string displayName)
+        public UcStyle(StyleInfo style, int level, string displayName)
         {
             var font = style.WordStyles.Font;
             var paragraph = style.WordStyles.ParagraphFormat;
