@@ -38,7 +38,7 @@ namespace VelriLia.Office
 
         private string _webUrl = "";
 
-        private string _protalUrl = "";
+        private string _portalUrl = "";
 
         private string _RegUrl = "";
 
@@ -81,15 +81,15 @@ namespace VelriLia.Office
         /// <summary>
         /// 门户地址
         /// </summary>
-        public string ProtalUrl
+        public string PortalUrl
         {
             get
             {
-                return this._protalUrl;
+                return this._portalUrl;
             }
             set
             {
-                this._protalUrl = value;
+                this._portalUrl = value;
             }
         }
 
@@ -140,7 +140,7 @@ namespace VelriLia.Office
         {
             this.InitializeComponent();
             this.WebUrl = VelriLia.Common.Static.ConnectionManager.GetApiUrl();
-            this.ProtalUrl = VelriLia.Common.Static.ConnectionManager.GetPortalUrl();
+            this.PortalUrl = VelriLia.Common.Static.ConnectionManager.GetPortalUrl();
             this.RegUrl = VelriLia.Common.Static.ConnectionManager.GetRegUrl();
             this.ChangePassUrl = VelriLia.Common.Static.ConnectionManager.GetChangePassUrl();
             this.cbxAccountLogin.CheckedChanged += new EventHandler(this.cbxAccountLogin_CheckedChanged);

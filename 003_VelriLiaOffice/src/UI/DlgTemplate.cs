@@ -126,24 +126,24 @@ namespace VelriLia.Office.UI
             }
 
             // Each filter is skipped when its value is "全部", otherwise values must match exactly.
-            List<TemplateInfo> filtedList = tempList.Where(l => industry == "全部" || l.industry == industry)
+            List<TemplateInfo> filteredList = tempList.Where(l => industry == "全部" || l.industry == industry)
                 .Where(l => color == "全部" || l.color == color)
                 .Where(l => style == "全部" || l.style == style)
                 .ToList();
 
             // Templates are packed three per row. For example, 7 matches give 3 rows, and the last
             // row gets two EMPTY slots.
-            for (int i = 0; i < filtedList.Count; i += 3)
+            for (int i = 0; i < filteredList.Count; i += 3)
             {
                 DataRow row = dt.NewRow();
 
                 for (int j = 0; j < 3; j++)
                 {
-                    if (i + j < filtedList.Count)
+                    if (i + j < filteredList.Count)
                     {
                         // 存储图片路径
-                        row[$"模板{j + 1}"] = Path.Combine(Static.GetTemplateInfoImagePath(dirName), filtedList[i + j].detailImage);
-                        row[$"模板{j + 1}Tag"] = filtedList[i + j].templateIndexId;
+                        row[$"模板{j + 1}"] = Path.Combine(Static.GetTemplateInfoImagePath(dirName), filteredList[i + j].detailImage);
+                        row[$"模板{j + 1}Tag"] = filteredList[i + j].templateIndexId;
                     }
                     else
                     {

@@ -94,7 +94,7 @@ namespace VelriLia.Office.UI
         /// Read and written from both the click handler and StopChat. Volatile keeps each side
         /// seeing the other's latest value.
         /// </summary>
-        private volatile bool _isChating = false;
+        private volatile bool _isChatting = false;
         private CancellationTokenSource _cts;
         private string _cacheTextBoxText;
         private volatile bool _chatCompleted;
@@ -206,7 +206,7 @@ namespace VelriLia.Office.UI
             // touching the UI and the kernels. The in-flight request is then cancelled.
             if (_isDisposed) return;
             _isDisposed = true;
-            _isChating = false;
+            _isChatting = false;
             try
             {
                 _cts?.Cancel();
@@ -422,7 +422,7 @@ namespace VelriLia.Office.UI
         {
             if (_isDisposed) return;
             // The same button acts as Stop while a request is running.
-            if (_isChating)
+            if (_isChatting)
             {
                 StopChat();
                 return;
@@ -448,7 +448,7 @@ namespace VelriLia.Office.UI
             ChatUI.AddUserMessage(text);
             ChatUI.SetLoadingStatus(true);
             var cts = _cts = new CancellationTokenSource();
-            _isChating = true;
+            _isChatting = true;
 
             ChatUI.SetSendButtonGeneratingMode(true);
 
@@ -579,7 +579,7 @@ namespace VelriLia.Office.UI
                 // or belongs to a newer send, and is left alone.
                 if (_cts == cts)
                 {
-                    _isChating = false;
+                    _isChatting = false;
                     ChatUI.SetLoadingStatus(false);
                     ChatUI.SetSendButtonGeneratingMode(false);
                     _cacheTextBoxText = null;
@@ -600,7 +600,7 @@ namespace VelriLia.Office.UI
         /// </summary>
         private void StopChat()
         {
-            if (!_isChating) return;
+            if (!_isChatting) return;
             try
             {
                 _cts?.Cancel();
@@ -615,7 +615,7 @@ namespace VelriLia.Office.UI
             }
             ChatUI.RemoveLastUserMessage();
             RemoveLastUserMessageFromHistory();
-            _isChating = false;
+            _isChatting = false;
             ChatUI.SetLoadingStatus(false);
             ChatUI.SetSendButtonGeneratingMode(false);
             _cacheTextBoxText = null;
