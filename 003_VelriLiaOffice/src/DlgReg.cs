@@ -94,20 +94,20 @@ public class DlgReg : UIForm
     {
         // Needs at least one letter and one digit, only ASCII letters and digits, and at least 8
         // characters with no upper bound. "abc12345" passes, while "abcdefgh" and "abc1234!" fail.
-        string text = "^(?=.*[A-Za-z])(?=.*\\d)[A-Za-z\\d]{8,}$";
-        return System.Text.RegularExpressions.Regex.IsMatch(password, text);
+        string pattern = "^(?=.*[A-Za-z])(?=.*\\d)[A-Za-z\\d]{8,}$";
+        return System.Text.RegularExpressions.Regex.IsMatch(password, pattern);
     }
 
     private void txtMobile_TextChanged(object sender, EventArgs e)
     {
-        bool obj = IsValidChinaPhoneNumber(txtMobile.Text);
-        if (obj)
+        bool valid = IsValidChinaPhoneNumber(txtMobile.Text);
+        if (valid)
         {
             txtMobile.Style = UIStyle.Green;
         }
         else
         {
-            if (!obj)
+            if (!valid)
             {
                 txtMobile.Style = UIStyle.Red;
             }
@@ -117,14 +117,14 @@ public class DlgReg : UIForm
 
     private void txtUserName_TextChanged(object sender, EventArgs e)
     {
-        bool obj = IsValidUserName(txtUserName.Text);
-        if (obj)
+        bool valid = IsValidUserName(txtUserName.Text);
+        if (valid)
         {
             txtUserName.Style = UIStyle.Green;
         }
         else
         {
-            if (!obj)
+            if (!valid)
             {
                 txtUserName.Style = UIStyle.Red;
             }
@@ -134,14 +134,14 @@ public class DlgReg : UIForm
 
     private void txtPassword_TextChanged(object sender, EventArgs e)
     {
-        bool obj = IsValidPassword(txtPassword.Text);
-        if (obj)
+        bool valid = IsValidPassword(txtPassword.Text);
+        if (valid)
         {
             txtPassword.Style = UIStyle.Green;
         }
         else
         {
-            if (!obj)
+            if (!valid)
             {
                 txtPassword.Style = UIStyle.Red;
             }
@@ -153,14 +153,14 @@ public class DlgReg : UIForm
     private void txtPassword1_TextChanged(object sender, EventArgs e)
     {
         // Ordinal, case-sensitive comparison, run when either password box changes.
-        bool obj = txtPassword1.Text.Equals(txtPassword.Text);
-        if (obj)
+        bool valid = txtPassword1.Text.Equals(txtPassword.Text);
+        if (valid)
         {
             txtPassword1.Style = UIStyle.Green;
         }
         else
         {
-            if (!obj)
+            if (!valid)
             {
                 txtPassword1.Style = UIStyle.Red;
             }

@@ -135,8 +135,8 @@ namespace VelriLia.Office
         /// <summary>
         /// 构造函数：根据参数勾选登录或自定义模型
         /// </summary>
-        /// <param name="defult">true：默认登录，false：使用自定义模型</param>
-        public DlgUnifiedLogin(bool defult = true)
+        /// <param name="accountLogin">true：默认登录，false：使用自定义模型</param>
+        public DlgUnifiedLogin(bool accountLogin = true)
         {
             this.InitializeComponent();
             this.WebUrl = VelriLia.Common.Static.ConnectionManager.GetApiUrl();
@@ -146,8 +146,8 @@ namespace VelriLia.Office
             this.cbxAccountLogin.CheckedChanged += new EventHandler(this.cbxAccountLogin_CheckedChanged);
             this.cbxCustomModel.CheckedChanged += new EventHandler(this.cbxCustomModel_CheckedChanged);
             this.txtAPIUrl.SelectedIndexChanged += new EventHandler(this.txtAPIUrl_SelectedIndexChanged);
-            this.cbxAccountLogin.Checked = defult;
-            this.cbxCustomModel.Checked = !defult;
+            this.cbxAccountLogin.Checked = accountLogin;
+            this.cbxCustomModel.Checked = !accountLogin;
             this.UpdatePanelVisibility();
         }
 
@@ -210,21 +210,21 @@ namespace VelriLia.Office
                 {
                     this.txtModelID.Text = (aIModelConfig.ModelID ?? "");
                     this.txtAPIKey.Text = (aIModelConfig.APIKey ?? "");
-                    string text = aIModelConfig.APIUrl ?? "";
-                    bool flag = false;
-                    foreach (object obj in this.txtAPIUrl.Items)
+                    string apiUrl = aIModelConfig.APIUrl ?? "";
+                    bool matched = false;
+                    foreach (object item in this.txtAPIUrl.Items)
                     {
-                        string key = obj.ToString() ?? "";
-                        if (this._apiUrlMap.TryGetValue(key, out var value) && value == text)
+                        string key = item.ToString() ?? "";
+                        if (this._apiUrlMap.TryGetValue(key, out var value) && value == apiUrl)
                         {
-                            this.txtAPIUrl.SelectedItem = obj;
-                            flag = true;
+                            this.txtAPIUrl.SelectedItem = item;
+                            matched = true;
                             break;
                         }
                     }
-                    if (!flag)
+                    if (!matched)
                     {
-                        this.txtAPIUrl.Text = text;
+                        this.txtAPIUrl.Text = apiUrl;
                     }
                 }
                 else
@@ -480,9 +480,9 @@ namespace VelriLia.Office
                             UIMessageBox.ShowWarning("测试完成，但未收到有效回复。请检查模型ID是否正确。", false, 0);
                         }
                     }
-                    catch (Exception ex3)
+                    catch (Exception ex)
                     {
-                        UIMessageBox.ShowError("测试失败：" + ex3.Message, false, 0);
+                        UIMessageBox.ShowError("测试失败：" + ex.Message, false, 0);
                     }
                 }
             }

@@ -26,7 +26,7 @@ namespace VelriLia.Office.UI
         /// </summary>
         private Dictionary<string, Image> imageCache = new Dictionary<string, Image>();
 
-        List<TemplateInfo> tempList;
+        List<TemplateInfo> templateList;
         /// <summary>
         /// 创建空图片占位
         /// </summary>
@@ -58,12 +58,12 @@ namespace VelriLia.Office.UI
                 using (var sr = new StreamReader(fs))
                 {
                     var content = sr.ReadToEnd();
-                    tempList = JsonConvert.DeserializeObject<List<TemplateInfo>>(content);
+                    templateList = JsonConvert.DeserializeObject<List<TemplateInfo>>(content);
                 }
             }
-            List<string> industries = tempList.Select(t => t.industry).Distinct().ToList();
-            List<string> colors = tempList.Select(t => t.color).Distinct().ToList();
-            List<string> styles = tempList.Select(t => t.style).Distinct().ToList();
+            List<string> industries = templateList.Select(t => t.industry).Distinct().ToList();
+            List<string> colors = templateList.Select(t => t.color).Distinct().ToList();
+            List<string> styles = templateList.Select(t => t.style).Distinct().ToList();
 
             // "全部" is always item 0 and means no filter for that field, matching the defaults of
             // LoadTemplates.
@@ -126,7 +126,7 @@ namespace VelriLia.Office.UI
             }
 
             // Each filter is skipped when its value is "全部", otherwise values must match exactly.
-            List<TemplateInfo> filteredList = tempList.Where(l => industry == "全部" || l.industry == industry)
+            List<TemplateInfo> filteredList = templateList.Where(l => industry == "全部" || l.industry == industry)
                 .Where(l => color == "全部" || l.color == color)
                 .Where(l => style == "全部" || l.style == style)
                 .ToList();

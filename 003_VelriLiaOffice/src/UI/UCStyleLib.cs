@@ -133,13 +133,13 @@ namespace VelriLia.Office.UI
             this.StyleLib.ListTemplate.Levels[3].DisplayName = this.ucLevel4.DisplayName;
             // Serialize only after every edit above is copied in. Otherwise the saved file misses
             // them.
-            string str = JsonConvert.SerializeObject((object)this.StyleLib);
-            string data = Zip.DESEncrypt(str, (string)null);
+            string json = JsonConvert.SerializeObject((object)this.StyleLib);
+            string data = Zip.DESEncrypt(json, (string)null);
             // The file is named after LibId inside the Res folder under the application root. A
             // null LibId becomes an empty name.
-            string str1 = Path.Combine(Static.GetRootPath(), "Res", this.StyleLib.LibId ?? "");
-            CommonUtils.TryDeleteFile(str1);
-            File.WriteAllText(str1, data);
+            string path = Path.Combine(Static.GetRootPath(), "Res", this.StyleLib.LibId ?? "");
+            CommonUtils.TryDeleteFile(path);
+            File.WriteAllText(path, data);
             MessageBox.Show("样式保存成功");
             // Closing is left to the host form. Without one, the control stays on screen after the
             // message.
