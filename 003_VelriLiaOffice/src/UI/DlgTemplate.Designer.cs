@@ -97,7 +97,7 @@ namespace VelriLia.Office.UI
             cbxIndustry.Text = "全部";
             cbxIndustry.TextAlignment = System.Drawing.ContentAlignment.MiddleLeft;
             cbxIndustry.Watermark = "";
-            cbxIndustry.SelectedIndexChanged += cbxTemplateType_SelectedIndexChanged;
+            cbxIndustry.SelectedIndexChanged += cbxIndustry_SelectedIndexChanged;
             // 
             // uiLabel1
             // 

@@ -213,7 +213,7 @@ namespace VelriLia.Office.UI
             LoadTemplates(dirName, selectIndustry, selectColor, selectStyle);
         }
 
-        private void cbxTemplateType_SelectedIndexChanged(object sender, EventArgs e)
+        private void cbxIndustry_SelectedIndexChanged(object sender, EventArgs e)
         {
             FilterTemplate(dirName);
         }

@@ -34,8 +34,8 @@ namespace VelriLia.Office.UI
         #region 私有字段
 
         private readonly object _chatHistoryLock = new object();
-        private Kernel _kernelInner;
-        private Kernel _kernelOuter;
+        private Kernel _primaryKernel;
+        private Kernel _backupKernel;
         private readonly ChatUI _chatControl;
         private readonly Microsoft.Office.Interop.Excel.Application _excelApp;
         private ChatHistory _chatHistory = new ChatHistory();
@@ -61,7 +61,7 @@ namespace VelriLia.Office.UI
         /// Reset at the start of each model call and set once a reply has been shown, so the click
         /// handler knows not to show it again.
         /// </summary>
-        private volatile bool _streamReceived = false;
+        private volatile bool _replyShown = false;
         private volatile bool _isLoaded = true;
 
         #endregion
@@ -98,10 +98,10 @@ namespace VelriLia.Office.UI
                 _chatControl.SendChatBtn.Click += _sendChatBtn_Click;
                 _chatControl.OnExportBtnClick += (sender, obj) => ExportToDoc();
                 _chatControl.OnExportImagesBtnClick += (sender, e) => ExportImagesToDoc(e);
-                _chatControl.OnExportWebViewBtnClick += (sender, e) => OnWebView2ExportWord(e);
+                _chatControl.OnExportWebViewBtnClick += (sender, e) => OnWebView2ExportExcel(e);
 
                 // ServerType 0 uses the company service, authenticated by token and user id. The
-                // inner kernel gets the primary URL and the outer kernel the backup URL. Any other
+                // primary kernel gets the primary URL, the backup kernel the backup one. Any other
                 // value points both kernels at the same custom endpoint, so stage two calls that
                 // endpoint again.
                 if (configAI.ServerType == 0)
@@ -112,10 +112,10 @@ namespace VelriLia.Office.UI
                         Key = Static.LocalData.Token,
                         EndPoint = Static.ConnectionManager.GetGenUrl() + "v1"
                     };
-                    _kernelInner = Kernel.CreateBuilder().AddOpenAIChatCompletion(ep1.Model, new Uri(ep1.EndPoint), ep1.Key, Static.LocalData.UserId).Build();
-                    _kernelInner.ImportPluginFromObject(new CommonPlugin(_chatControl));
-                    _kernelInner.ImportPluginFromObject(new ExcelPlugin(mApp, _chatControl, _uiContext), "SysExcelPlugin");
-                    _kernelInner.Culture = new System.Globalization.CultureInfo("zh-Hans");
+                    _primaryKernel = Kernel.CreateBuilder().AddOpenAIChatCompletion(ep1.Model, new Uri(ep1.EndPoint), ep1.Key, Static.LocalData.UserId).Build();
+                    _primaryKernel.ImportPluginFromObject(new CommonPlugin(_chatControl));
+                    _primaryKernel.ImportPluginFromObject(new ExcelPlugin(mApp, _chatControl, _uiContext), "SysExcelPlugin");
+                    _primaryKernel.Culture = new System.Globalization.CultureInfo("zh-Hans");
 
                     var ep2 = new EndPointOption
                     {
@@ -123,10 +123,10 @@ namespace VelriLia.Office.UI
                         Key = Static.LocalData.Token,
                         EndPoint = Static.ConnectionManager.GetGenBackupUrl() + "v1"
                     };
-                    _kernelOuter = Kernel.CreateBuilder().AddOpenAIChatCompletion(ep2.Model, new Uri(ep2.EndPoint), ep2.Key, Static.LocalData.UserId).Build();
-                    _kernelOuter.ImportPluginFromObject(new CommonPlugin(_chatControl));
-                    _kernelOuter.ImportPluginFromObject(new ExcelPlugin(mApp, _chatControl, _uiContext), "SysExcelPlugin");
-                    _kernelOuter.Culture = new System.Globalization.CultureInfo("zh-Hans");
+                    _backupKernel = Kernel.CreateBuilder().AddOpenAIChatCompletion(ep2.Model, new Uri(ep2.EndPoint), ep2.Key, Static.LocalData.UserId).Build();
+                    _backupKernel.ImportPluginFromObject(new CommonPlugin(_chatControl));
+                    _backupKernel.ImportPluginFromObject(new ExcelPlugin(mApp, _chatControl, _uiContext), "SysExcelPlugin");
+                    _backupKernel.Culture = new System.Globalization.CultureInfo("zh-Hans");
                 }
                 else
                 {
@@ -136,10 +136,10 @@ namespace VelriLia.Office.UI
                         Key = configAI.APIKey,
                         EndPoint = configAI.APIUrl.TrimEnd('/')
                     };
-                    _kernelInner = Kernel.CreateBuilder().AddOpenAIChatCompletion(ep1.Model, new Uri(ep1.EndPoint), ep1.Key).Build();
-                    _kernelInner.ImportPluginFromObject(new CommonPlugin(_chatControl));
-                    _kernelInner.ImportPluginFromObject(new ExcelPlugin(mApp, _chatControl, _uiContext), "SysExcelPlugin");
-                    _kernelInner.Culture = new System.Globalization.CultureInfo("zh-Hans");
+                    _primaryKernel = Kernel.CreateBuilder().AddOpenAIChatCompletion(ep1.Model, new Uri(ep1.EndPoint), ep1.Key).Build();
+                    _primaryKernel.ImportPluginFromObject(new CommonPlugin(_chatControl));
+                    _primaryKernel.ImportPluginFromObject(new ExcelPlugin(mApp, _chatControl, _uiContext), "SysExcelPlugin");
+                    _primaryKernel.Culture = new System.Globalization.CultureInfo("zh-Hans");
 
                     var ep2 = new EndPointOption
                     {
@@ -147,10 +147,10 @@ namespace VelriLia.Office.UI
                         Key = configAI.APIKey,
                         EndPoint = configAI.APIUrl.TrimEnd('/')
                     };
-                    _kernelOuter = Kernel.CreateBuilder().AddOpenAIChatCompletion(ep2.Model, new Uri(ep2.EndPoint), ep2.Key).Build();
-                    _kernelOuter.ImportPluginFromObject(new CommonPlugin(_chatControl));
-                    _kernelOuter.ImportPluginFromObject(new ExcelPlugin(mApp, _chatControl, _uiContext), "SysExcelPlugin");
-                    _kernelOuter.Culture = new System.Globalization.CultureInfo("zh-Hans");
+                    _backupKernel = Kernel.CreateBuilder().AddOpenAIChatCompletion(ep2.Model, new Uri(ep2.EndPoint), ep2.Key).Build();
+                    _backupKernel.ImportPluginFromObject(new CommonPlugin(_chatControl));
+                    _backupKernel.ImportPluginFromObject(new ExcelPlugin(mApp, _chatControl, _uiContext), "SysExcelPlugin");
+                    _backupKernel.Culture = new System.Globalization.CultureInfo("zh-Hans");
                 }
 
                 // 初始化系统消息
@@ -174,7 +174,7 @@ namespace VelriLia.Office.UI
         /// <summary>
         /// WebView2导出Excel
         /// </summary>
-        private void OnWebView2ExportWord(ExportImagesEventArgs e)
+        private void OnWebView2ExportExcel(ExportImagesEventArgs e)
         {
             InvokeOnUiThread(() =>
             {
@@ -366,8 +366,8 @@ namespace VelriLia.Office.UI
                 DisposeWebView2IfAny();
                 components?.Dispose();
             }
-            _kernelInner = null;
-            _kernelOuter = null;
+            _primaryKernel = null;
+            _backupKernel = null;
             base.Dispose(disposing);
         }
 
@@ -468,8 +468,8 @@ namespace VelriLia.Office.UI
             if (_isDisposing)
                 return string.Empty;
 
-            // 重置流接收标志
-            _streamReceived = false;
+            // 重置回复已显示标志
+            _replyShown = false;
 
             var chatService = kernel.GetRequiredService<IChatCompletionService>();
             var openAIPromptExecutionSettings = new OpenAIPromptExecutionSettings
@@ -503,7 +503,7 @@ namespace VelriLia.Office.UI
             {
                 #region 处理普通模型的返回结果
                 _chatControl.UpdateMessage(responseText);
-                _streamReceived = true;
+                _replyShown = true;
 
                 lock (_chatHistoryLock)
                 {
@@ -678,11 +678,11 @@ namespace VelriLia.Office.UI
                         // CustomException, thrown directly or as the inner exception, stops the
                         // retries at once. Cancelling the token ends a wait with
                         // OperationCanceledException.
-                        response = _kernelInner == null ? null : await retryPolicy.ExecuteAsync(
+                        response = _primaryKernel == null ? null : await retryPolicy.ExecuteAsync(
                         async ct =>
                         {
                             ct.ThrowIfCancellationRequested();
-                            return await RunWithAutoToolCallsAsync(userInput, _kernelInner, ct).ConfigureAwait(false);
+                            return await RunWithAutoToolCallsAsync(userInput, _primaryKernel, ct).ConfigureAwait(false);
                         },
                         cts.Token
                         );
@@ -700,7 +700,7 @@ namespace VelriLia.Office.UI
                 }
 
                 //二、备用模型调用
-                if (string.IsNullOrEmpty(response) && _kernelOuter != null)
+                if (string.IsNullOrEmpty(response) && _backupKernel != null)
                 {
                     try
                     {
@@ -708,7 +708,7 @@ namespace VelriLia.Office.UI
                         async ct =>
                         {
                             ct.ThrowIfCancellationRequested();
-                            return await RunWithAutoToolCallsAsync(userInput, _kernelOuter, ct).ConfigureAwait(false);
+                            return await RunWithAutoToolCallsAsync(userInput, _backupKernel, ct).ConfigureAwait(false);
                         },
                         cts.Token
                         );
@@ -754,10 +754,10 @@ namespace VelriLia.Office.UI
                         _chatControl.AddSystemMessage(MsgType.SysError, Strings.ProcessFailed);
                     }
                 }
-                // _streamReceived is true only when RunWithAutoToolCallsAsync has already shown
+                // _replyShown is true only when RunWithAutoToolCallsAsync has already shown
                 // the reply, so this avoids showing it twice. Stage three never assigns response,
                 // so text streamed there is not shown a second time here.
-                if (!_streamReceived)
+                if (!_replyShown)
                 {
                     UpdateAssistantResponse(response);
                 }

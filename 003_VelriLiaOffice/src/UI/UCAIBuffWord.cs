@@ -56,7 +56,7 @@ namespace VelriLia.Office.UI
         /// Set true once RunWithAutoToolCallsAsync has already shown a reply in the chat. The
         /// caller then skips ExecuteResult so the same text is not added a second time.
         /// </summary>
-        private volatile bool isToolCallRunning;
+        private volatile bool replyShown;
         /// <summary>
         /// Captured in the constructor, so the control must be created on the UI thread. When it is
         /// null, InvokeOnUi runs calls inline.
@@ -133,8 +133,8 @@ namespace VelriLia.Office.UI
                 ChatUI.Init().ConfigureAwait(false);
                 //发送消息前会对模型配置、综合程序等进行验证(模型执行只返回最终结果) 
                 ChatUI.SendChatBtn.Click += SendChatBtn_Click;
-                ChatUI.OnExportBtnClick += SendToken_OnExportBtnClick;                
-                ChatUI.OnExportImagesBtnClick += SendImages_OnExport;
+                ChatUI.OnExportBtnClick += OnExportBtn_Click;                
+                ChatUI.OnExportImagesBtnClick += OnExportImagesBtn_Click;
                 ChatUI.OnExportWebViewBtnClick += ExportToDocForChatUI;
                 // Added as the first history entry; TrimSessionHistory never removes system
                 // messages.
@@ -462,7 +462,7 @@ namespace VelriLia.Office.UI
                         ChatUI.AddSystemMessage(MsgType.SysError, Office.Utils.Strings.ProcessFailed);                        
                     }
                 }
-                else if (!isToolCallRunning)
+                else if (!replyShown)
                 {
                     ExecuteResult(result);
                 }
@@ -604,7 +604,7 @@ namespace VelriLia.Office.UI
             if (disposed) return string.Empty;
             // Reset on every attempt so a flag from an earlier call cannot suppress this round's
             // ExecuteResult.
-            isToolCallRunning = false;
+            replyShown = false;
             var chatService = kernel.GetRequiredService<IChatCompletionService>();
             var settings = new OpenAIPromptExecutionSettings
             {
@@ -630,7 +630,7 @@ namespace VelriLia.Office.UI
             if (!string.IsNullOrEmpty(text))
             {
                 ChatUI.UpdateMessage(text);
-                isToolCallRunning = true;
+                replyShown = true;
 
                 lock (_historyLock)
                 {
@@ -722,11 +722,11 @@ namespace VelriLia.Office.UI
         /// Word COM objects must be called from the thread that created them, so every export is
         /// sent to the UI thread.
         /// </summary>
-        private void SendToken_OnExportBtnClick(object sender, EventArgs e)
+        private void OnExportBtn_Click(object sender, EventArgs e)
         {
             InvokeOnUi(ExportToDoc);
         }
-        private void SendImages_OnExport(object sender, ExportImagesEventArgs e)
+        private void OnExportImagesBtn_Click(object sender, ExportImagesEventArgs e)
         {
             InvokeOnUi(() => ExportImagesToDocForParam(e));
         }
