@@ -454,7 +454,7 @@ namespace VelriLia.Office
                     this.btnTest.Text = "测试中...";
                     ChatRequest req = new ChatRequest
                     {
-                        Messages = (IList<ChatMessage>)new ChatMessage[1]
+                        Messages = new ChatMessage[1]
                         {
                             new ChatMessage(ChatMessageRole.User, "请回复OK")
                         },

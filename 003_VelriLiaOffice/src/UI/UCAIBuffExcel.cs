@@ -623,7 +623,7 @@ namespace VelriLia.Office.UI
             }
 
             // 获取用户消息
-            string userInput = ((System.Windows.Controls.TextBox)_chatControl.InputChatText).Text.Trim();
+            string userInput = _chatControl.InputChatText.Text.Trim();
 
             #region 检查大模型和上下文是否合法
             if (!Helper.VerifyPrompt(userInput))
@@ -814,7 +814,7 @@ namespace VelriLia.Office.UI
             // 把被取消的用户输入恢复到输入框
             if (!string.IsNullOrEmpty(_cancelledUserInput))
             {
-                ((System.Windows.Controls.TextBox)_chatControl.InputChatText).Text = _cancelledUserInput;
+                _chatControl.InputChatText.Text = _cancelledUserInput;
             }
 
             // 移除最后一条用户消息（避免显示已取消的消息）

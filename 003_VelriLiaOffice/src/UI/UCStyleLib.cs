@@ -66,20 +66,20 @@ namespace VelriLia.Office.UI
             // FirstOrDefault is dereferenced directly.
             this.ucLevel1 = new UcStyle(lib.Styles[0], lib.Styles[0].WordStyles.Level, lib.ListTemplate.Levels.Where<ListTemplateLevelInfo>(l => l.Level == lib.Styles[0].WordStyles.Level).FirstOrDefault<ListTemplateLevelInfo>().DisplayName);
             this.ucLevel1.Dock = DockStyle.Fill;
-            this.pLevel1.Controls.Add((Control)this.ucLevel1);
+            this.pLevel1.Controls.Add(this.ucLevel1);
             this.ucLevel2 = new UcStyle(lib.Styles[1], lib.Styles[1].WordStyles.Level, lib.ListTemplate.Levels.Where<ListTemplateLevelInfo>(l => l.Level == lib.Styles[1].WordStyles.Level).FirstOrDefault<ListTemplateLevelInfo>().DisplayName);
             this.ucLevel2.Dock = DockStyle.Fill;
-            this.pLevel2.Controls.Add((Control)this.ucLevel2);
+            this.pLevel2.Controls.Add(this.ucLevel2);
             this.ucLevel3 = new UcStyle(lib.Styles[2], lib.Styles[2].WordStyles.Level, lib.ListTemplate.Levels.Where<ListTemplateLevelInfo>(l => l.Level == lib.Styles[2].WordStyles.Level).FirstOrDefault<ListTemplateLevelInfo>().DisplayName);
             this.ucLevel3.Dock = DockStyle.Fill;
-            this.pLevel3.Controls.Add((Control)this.ucLevel3);
+            this.pLevel3.Controls.Add(this.ucLevel3);
             this.ucLevel4 = new UcStyle(lib.Styles[3], lib.Styles[3].WordStyles.Level, lib.ListTemplate.Levels.Where<ListTemplateLevelInfo>(l => l.Level == lib.Styles[3].WordStyles.Level).FirstOrDefault<ListTemplateLevelInfo>().DisplayName);
             this.ucLevel4.Dock = DockStyle.Fill;
-            this.pLevel4.Controls.Add((Control)this.ucLevel4);
+            this.pLevel4.Controls.Add(this.ucLevel4);
             // Body text has no numbering level, so it gets an empty display name.
             this.ucText = new UcStyle(lib.Styles[4], lib.Styles[4].WordStyles.Level, "");
             this.ucText.Dock = DockStyle.Fill;
-            this.pText.Controls.Add((Control)this.ucText);
+            this.pText.Controls.Add(this.ucText);
         }
 
         private void btnOK_Click(object sender, EventArgs e)
@@ -133,8 +133,8 @@ namespace VelriLia.Office.UI
             this.StyleLib.ListTemplate.Levels[3].DisplayName = this.ucLevel4.DisplayName;
             // Serialize only after every edit above is copied in. Otherwise the saved file misses
             // them.
-            string json = JsonConvert.SerializeObject((object)this.StyleLib);
-            string data = Zip.DESEncrypt(json, (string)null);
+            string json = JsonConvert.SerializeObject(this.StyleLib);
+            string data = Zip.DESEncrypt(json, null);
             // The file is named after LibId inside the Res folder under the application root. A
             // null LibId becomes an empty name.
             string path = Path.Combine(Static.GetRootPath(), "Res", this.StyleLib.LibId ?? "");
@@ -177,8 +177,8 @@ namespace VelriLia.Office.UI
             this.SuspendLayout();
             this.uiTableLayoutPanel1.ColumnCount = 1;
             this.uiTableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100f));
-            this.uiTableLayoutPanel1.Controls.Add((Control)this.pStyle, 0, 0);
-            this.uiTableLayoutPanel1.Controls.Add((Control)this.tableLayoutPanel1, 0, 1);
+            this.uiTableLayoutPanel1.Controls.Add(this.pStyle, 0, 0);
+            this.uiTableLayoutPanel1.Controls.Add(this.tableLayoutPanel1, 0, 1);
             this.uiTableLayoutPanel1.Dock = DockStyle.Fill;
             this.uiTableLayoutPanel1.Location = new Point(0, 0);
             this.uiTableLayoutPanel1.Name = "uiTableLayoutPanel1";
@@ -187,7 +187,7 @@ namespace VelriLia.Office.UI
             this.uiTableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Absolute, 40f));
             this.uiTableLayoutPanel1.Size = new Size(1152, 516);
             this.uiTableLayoutPanel1.TabIndex = 0;
-            this.uiTableLayoutPanel1.TagString = (string)null;
+            this.uiTableLayoutPanel1.TagString = null;
             this.pStyle.CellBorderStyle = TableLayoutPanelCellBorderStyle.Single;
             this.pStyle.ColumnCount = 5;
             this.pStyle.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 20f));
@@ -195,11 +195,11 @@ namespace VelriLia.Office.UI
             this.pStyle.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 20f));
             this.pStyle.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 20f));
             this.pStyle.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 20f));
-            this.pStyle.Controls.Add((Control)this.pText, 4, 0);
-            this.pStyle.Controls.Add((Control)this.pLevel4, 3, 0);
-            this.pStyle.Controls.Add((Control)this.pLevel3, 2, 0);
-            this.pStyle.Controls.Add((Control)this.pLevel2, 1, 0);
-            this.pStyle.Controls.Add((Control)this.pLevel1, 0, 0);
+            this.pStyle.Controls.Add(this.pText, 4, 0);
+            this.pStyle.Controls.Add(this.pLevel4, 3, 0);
+            this.pStyle.Controls.Add(this.pLevel3, 2, 0);
+            this.pStyle.Controls.Add(this.pLevel2, 1, 0);
+            this.pStyle.Controls.Add(this.pLevel1, 0, 0);
             this.pStyle.Dock = DockStyle.Fill;
             this.pStyle.Location = new Point(3, 3);
             this.pStyle.Name = "pStyle";
@@ -207,7 +207,7 @@ namespace VelriLia.Office.UI
             this.pStyle.RowStyles.Add(new RowStyle(SizeType.Percent, 100f));
             this.pStyle.Size = new Size(1146, 470);
             this.pStyle.TabIndex = 0;
-            this.pStyle.TagString = (string)null;
+            this.pStyle.TagString = null;
             this.pText.Dock = DockStyle.Fill;
             this.pText.Font = new Font("宋体", 12f, FontStyle.Regular, GraphicsUnit.Point, (byte)134);
             this.pText.Location = new Point(921, 6);
@@ -262,8 +262,8 @@ namespace VelriLia.Office.UI
             this.tableLayoutPanel1.ColumnCount = 2;
             this.tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50f));
             this.tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50f));
-            this.tableLayoutPanel1.Controls.Add((Control)this.btnOK, 1, 0);
-            this.tableLayoutPanel1.Controls.Add((Control)this.btnCancel, 0, 0);
+            this.tableLayoutPanel1.Controls.Add(this.btnOK, 1, 0);
+            this.tableLayoutPanel1.Controls.Add(this.btnCancel, 0, 0);
             this.tableLayoutPanel1.Dock = DockStyle.Right;
             this.tableLayoutPanel1.Location = new Point(949, 479);
             this.tableLayoutPanel1.Name = "tableLayoutPanel1";
@@ -293,7 +293,7 @@ namespace VelriLia.Office.UI
             this.btnCancel.Visible = false;
             this.AutoScaleDimensions = new SizeF(96f, 96f);
             this.AutoScaleMode = AutoScaleMode.Dpi;
-            this.Controls.Add((Control)this.uiTableLayoutPanel1);
+            this.Controls.Add(this.uiTableLayoutPanel1);
             this.Name = nameof(UCStyleLib);
             this.Size = new Size(1152, 516);
             this.uiTableLayoutPanel1.ResumeLayout(false);
