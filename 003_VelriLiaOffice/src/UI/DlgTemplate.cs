@@ -209,8 +209,7 @@ namespace VelriLia.Office.UI
         {
             // The combo box Text values are passed as filters, so "全部" in any box disables that
             // filter.
-            string selectIndustry = cbxIndustry.Text, selectColor = cbxColor.Text, selectStyle = cbxStyle.Text;
-            LoadTemplates(dirName, selectIndustry, selectColor, selectStyle);
+            LoadTemplates(dirName, cbxIndustry.Text, cbxColor.Text, cbxStyle.Text);
         }
 
         private void cbxIndustry_SelectedIndexChanged(object sender, EventArgs e)

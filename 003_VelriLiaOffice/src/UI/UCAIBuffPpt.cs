@@ -315,10 +315,9 @@ namespace VelriLia.Office.UI
                     }
 
                     if (slide == null) return;
-                    var args = e;
-                    if (args == null) return;
+                    if (e == null) return;
 
-                    var imagePathList = args.ImagePathList;
+                    var imagePathList = e.ImagePathList;
                     if (imagePathList == null || imagePathList.Count <= 0) return;
 
                     // Each picture is added in its own try, so one bad path does not stop the
@@ -373,9 +372,8 @@ namespace VelriLia.Office.UI
                         return;
                     }
                     if (slide == null) return;
-                    var args = e;
-                    if (args == null) return;
-                    var imagePathList = args.ImagePathList;
+                    if (e == null) return;
+                    var imagePathList = e.ImagePathList;
                     if (imagePathList == null || imagePathList.Count <= 0) return;
                     // Same placement and per-image error handling as the WebView export.
                     foreach (var imagePath in imagePathList)
