@@ -37,9 +37,9 @@ namespace VelriLia.Tests
         [Fact]
         public void ResultTextIsFirstChoiceDeltaOrEmpty()
         {
-            Assert.Equal("你好", ResultHelper.GetResultString(new SteamResult("你好")));
-            Assert.Equal("", ResultHelper.GetResultString(new SteamResult(null, "思考", true)));
-            Assert.Equal("", ResultHelper.GetResultString(new SteamResult("x") { Choices = new Choice[0] }));
+            Assert.Equal("你好", ResultHelper.GetResultString(new StreamResult("你好")));
+            Assert.Equal("", ResultHelper.GetResultString(new StreamResult(null, "思考", true)));
+            Assert.Equal("", ResultHelper.GetResultString(new StreamResult("x") { Choices = new Choice[0] }));
         }
 
         [Fact]

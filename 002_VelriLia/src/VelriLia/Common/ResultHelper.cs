@@ -18,7 +18,7 @@ namespace VelriLia.Common
             }
             return sb.ToString();
         }
-        public static string GetResultString(SteamResult result)
+        public static string GetResultString(StreamResult result)
         {
             // Only the first choice is read; a missing choice list or a null or empty first delta text
             // gives "" rather than null.
