@@ -53,7 +53,7 @@ namespace VelriLia.Office
         /// </summary>
         public static async Task<(List<PromptTemp>, List<ApplicationData>)> FetchAsync(string product)
         {
-            var cmds = await InfoUtils.GetPormptTemp(Static.ConnectionManager.GetApiUrl(), product) ?? new List<PromptTemp>();
+            var cmds = await InfoUtils.GetPromptTemp(Static.ConnectionManager.GetApiUrl(), product) ?? new List<PromptTemp>();
             var khubs = new List<ApplicationData>();
             try
             {

@@ -16,11 +16,11 @@ namespace PostData
         {
 
         }
-        public MessageException(string userId,string exception,string termina,string mac,DateTime date)
+        public MessageException(string userId,string exception,string terminal,string mac,DateTime date)
         {
             UserId = userId;
             Exception= exception;
-            Terminal = termina;
+            Terminal = terminal;
             Mac = mac;
             Date = date;
         }

@@ -286,12 +286,12 @@ namespace VelriLia.Common
 			return ocrTextBackupUrl;
 		}
 
-		public string GetOcTableUrl()
+		public string GetOcrTableUrl()
 		{
 			return ocrTableUrl;
 		}
 
-		public string GetOcTableUrlBackup()
+		public string GetOcrTableUrlBackup()
 		{
 			return ocrTableBackupUrl;
 		}

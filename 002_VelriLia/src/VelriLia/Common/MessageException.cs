@@ -20,11 +20,11 @@ namespace VelriLia.Common
 
         public MessageException() { }
 
-        public MessageException(string userId, string exception, string termina, string mac, DateTime date)
+        public MessageException(string userId, string exception, string terminal, string mac, DateTime date)
         {
             this.UserId = userId;
             this.Exception = exception;
-            this.Terminal = termina;
+            this.Terminal = terminal;
             this.Mac = mac;
             this.Date = date;
         }

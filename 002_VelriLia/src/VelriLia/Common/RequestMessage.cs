@@ -24,7 +24,7 @@ namespace VelriLia.Common
         /// Stores every argument as given, with no checks: nulls are kept, and Date keeps whatever
         /// DateTimeKind the caller supplied.
         /// </summary>
-        public RequestMessage(double version, string userId, string prompt, string result, double maxTokens, double temp, double presencePenalty, double frequencyPenalty, string iP, string mac, DateTime date)
+        public RequestMessage(double version, string userId, string prompt, string result, double maxTokens, double temp, double presencePenalty, double frequencyPenalty, string ip, string mac, DateTime date)
         {
             this.Version = version;
             this.UserId = userId;
@@ -34,7 +34,7 @@ namespace VelriLia.Common
             this.Temp = temp;
             this.PresencePenalty = presencePenalty;
             this.FrequencyPenalty = frequencyPenalty;
-            this.IP = iP;
+            this.IP = ip;
             this.Mac = mac;
             this.Date = date;
         }

@@ -130,7 +130,7 @@ namespace VelriLia.Common.Utils
         /// 更新为从备份服务器中获取的信息
         /// </summary>
         /// <param name="l"></param>
-        private static void UpdataMCacheUrlUseBackup(UserLoginInfo l)
+        private static void UpdateMCacheUrlUseBackup(UserLoginInfo l)
         {
             Static.ConnectionManager.SetAccountUrls(l.BackupServerUrl);
             Static.ConnectionManager.SetWebUrls(l.BackupWebUrl);
@@ -139,7 +139,7 @@ namespace VelriLia.Common.Utils
         /// 更新为从主服务器中获取的信息
         /// </summary>
         /// <param name="l"></param>
-        private static void UpdataMCacheUrlUseMain(UserLoginInfo l)
+        private static void UpdateMCacheUrlUseMain(UserLoginInfo l)
         {
             Static.ConnectionManager.SetAccountUrls(l.ServerUrl);
             Static.ConnectionManager.SetWebUrls(l.WebUrl);
@@ -198,7 +198,7 @@ namespace VelriLia.Common.Utils
         /// 从服务器获取带角色的提示词模版信息
         /// </summary>
         /// <returns></returns>
-        public static async Task<List<PromptTemp>> GetPormptTemp(string wUrl, string product = "WordGpt")
+        public static async Task<List<PromptTemp>> GetPromptTemp(string wUrl, string product = "WordGpt")
         {
             try
             {
