@@ -199,10 +199,10 @@ namespace VelriLia.Common
 			return khubBackendUrl;
 		}
 
-		internal void SetWebUrls(string l)
+		internal void SetWebUrls(string baseUrl)
 		{
-			kHubWebUrl = l;
-			kHuntWebUrl = l;
+			kHubWebUrl = baseUrl;
+			kHuntWebUrl = baseUrl;
 		}
 
 		private string GetOcrTextUrlValue()

@@ -15,36 +15,36 @@ namespace VelriLia.Common
 			stringBuilder.AppendLine("  node [shape=box, style=rounded];");
 			stringBuilder.AppendLine();
 			string[] array = triplets;
-			foreach (string l in array)
+			foreach (string line in array)
 			{
-				if (string.IsNullOrWhiteSpace(l))
+				if (string.IsNullOrWhiteSpace(line))
 				{
 					continue;
 				}
-				string[] array2 = l.Split(new char[1] { '|' });
-				if (array2.Length == 3)
+				string[] parts = line.Split(new char[1] { '|' });
+				if (parts.Length == 3)
 				{
-					string text = EscapeDot(array2[0].Trim());
-					string text2 = EscapeDot(array2[1].Trim());
-					string text3 = EscapeDot(array2[2].Trim());
-					if (!text.Equals(text2))
+					string head = EscapeDot(parts[0].Trim());
+					string tail = EscapeDot(parts[1].Trim());
+					string relation = EscapeDot(parts[2].Trim());
+					if (!head.Equals(tail))
 					{
-						stringBuilder.AppendLine("  \"" + text + "\" [label=\"" + text + "\"];");
+						stringBuilder.AppendLine("  \"" + head + "\" [label=\"" + head + "\"];");
 					}
-					stringBuilder.AppendLine("  \"" + text + "\" -> \"" + text2 + "\" [label=\"" + text3 + "\"];");
+					stringBuilder.AppendLine("  \"" + head + "\" -> \"" + tail + "\" [label=\"" + relation + "\"];");
 				}
 			}
 			stringBuilder.AppendLine("}");
 			return stringBuilder.ToString();
 		}
 
-		private static string EscapeDot(string l)
+		private static string EscapeDot(string text)
 		{
-			if (l == null)
+			if (text == null)
 			{
 				return string.Empty;
 			}
-			return l.Replace("\\", "\\\\").Replace("\"", "\\\"");
+			return text.Replace("\\", "\\\\").Replace("\"", "\\\"");
 		}
 
 		private static string GetEmptyGraphDot()
@@ -69,14 +69,14 @@ namespace VelriLia.Common
 			{
 				if (item != null)
 				{
-					string text = EscapeDot(item.Head);
-					string text2 = EscapeDot(item.Tail);
-					string value = EscapeDot(item.Relation);
-					if (!text.Equals(text2))
+					string head = EscapeDot(item.Head);
+					string tail = EscapeDot(item.Tail);
+					string relation = EscapeDot(item.Relation);
+					if (!head.Equals(tail))
 					{
-						stringBuilder.AppendLine("  \"" + text + "\" [label=\"" + text + "\"];");
+						stringBuilder.AppendLine("  \"" + head + "\" [label=\"" + head + "\"];");
 					}
-					stringBuilder.AppendLine("  \"" + text + "\" -> \"" + text2 + "\" [label=\"" + value + "\"];");
+					stringBuilder.AppendLine("  \"" + head + "\" -> \"" + tail + "\" [label=\"" + relation + "\"];");
 				}
 			}
 			stringBuilder.AppendLine("}");

@@ -116,10 +116,10 @@ namespace VelriLia.Common
 
         public static void SaveConfig(AIModelConfig config)
         {
-            var o = ReadConfig();
-            o.Merge(JObject.FromObject(config));
+            var settings = ReadConfig();
+            settings.Merge(JObject.FromObject(config));
             Directory.CreateDirectory(Path.GetDirectoryName(ConfigFilePath));
-            File.WriteAllText(ConfigFilePath, o.ToString());
+            File.WriteAllText(ConfigFilePath, settings.ToString());
             _config = config;
         }
     }

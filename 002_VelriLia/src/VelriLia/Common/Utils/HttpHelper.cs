@@ -17,12 +17,12 @@ namespace VelriLia.Common.Utils
         {
             try
             {
-                using (var wc = new HttpClient())
+                using (var client = new HttpClient())
                 {
-                    wc.Timeout = TimeSpan.FromSeconds(time);
-                    var q = await wc.GetAsync(url);
-                    q.EnsureSuccessStatusCode();
-                    return await q.Content.ReadAsStringAsync();
+                    client.Timeout = TimeSpan.FromSeconds(time);
+                    var response = await client.GetAsync(url);
+                    response.EnsureSuccessStatusCode();
+                    return await response.Content.ReadAsStringAsync();
                 }
             }
             catch (Exception e)

@@ -129,20 +129,20 @@ namespace VelriLia.Common.Utils
         /// <summary>
         /// 更新为从备份服务器中获取的信息
         /// </summary>
-        /// <param name="l"></param>
-        private static void UpdateMCacheUrlUseBackup(UserLoginInfo l)
+        /// <param name="loginInfo"></param>
+        private static void UpdateMCacheUrlUseBackup(UserLoginInfo loginInfo)
         {
-            Static.ConnectionManager.SetAccountUrls(l.BackupServerUrl);
-            Static.ConnectionManager.SetWebUrls(l.BackupWebUrl);
+            Static.ConnectionManager.SetAccountUrls(loginInfo.BackupServerUrl);
+            Static.ConnectionManager.SetWebUrls(loginInfo.BackupWebUrl);
         }
         /// <summary>
         /// 更新为从主服务器中获取的信息
         /// </summary>
-        /// <param name="l"></param>
-        private static void UpdateMCacheUrlUseMain(UserLoginInfo l)
+        /// <param name="loginInfo"></param>
+        private static void UpdateMCacheUrlUseMain(UserLoginInfo loginInfo)
         {
-            Static.ConnectionManager.SetAccountUrls(l.ServerUrl);
-            Static.ConnectionManager.SetWebUrls(l.WebUrl);
+            Static.ConnectionManager.SetAccountUrls(loginInfo.ServerUrl);
+            Static.ConnectionManager.SetWebUrls(loginInfo.WebUrl);
         }
 
         /// <summary>
@@ -202,14 +202,14 @@ namespace VelriLia.Common.Utils
         {
             try
             {
-                var q = System.Globalization.RegionInfo.CurrentRegion.TwoLetterISORegionName;
-                var url = wUrl + $"/fileserver/api/Loging/GetAppPrompts?userId={Static.LocalData?.UserId}&_product={product}&_region={q}";
+                var region = System.Globalization.RegionInfo.CurrentRegion.TwoLetterISORegionName;
+                var url = wUrl + $"/fileserver/api/Loging/GetAppPrompts?userId={Static.LocalData?.UserId}&_product={product}&_region={region}";
 
 
-                var t = await HttpHelper.GetAsync(url);
+                var json = await HttpHelper.GetAsync(url);
 
 
-                return JsonConvert.DeserializeObject<List<PromptTemp>>(t);
+                return JsonConvert.DeserializeObject<List<PromptTemp>>(json);
 
             }
             catch (Exception e)
@@ -230,16 +230,16 @@ namespace VelriLia.Common.Utils
         {
             try
             {
-                var q = $"{hubUrl}/fileserver/api/Loging/GetAppList?userId={userId}&token={token}";
+                var url = $"{hubUrl}/fileserver/api/Loging/GetAppList?userId={userId}&token={token}";
 
                 using var httpClient = new HttpClient
                 {
                     Timeout = TimeSpan.FromSeconds(4)
                 };
 
-                var t = await httpClient.GetStringAsync(q).ConfigureAwait(false);
+                var json = await httpClient.GetStringAsync(url).ConfigureAwait(false);
 
-                return JsonConvert.DeserializeObject<List<ApplicationData>>(t);
+                return JsonConvert.DeserializeObject<List<ApplicationData>>(json);
 
             }
             catch (Exception e)
