@@ -14,8 +14,7 @@ namespace VelriLia.Common
 			stringBuilder.AppendLine("digraph {");
 			stringBuilder.AppendLine("  node [shape=box, style=rounded];");
 			stringBuilder.AppendLine();
-			string[] array = triplets;
-			foreach (string line in array)
+			foreach (string line in triplets)
 			{
 				if (string.IsNullOrWhiteSpace(line))
 				{
